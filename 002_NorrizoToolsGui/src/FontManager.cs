@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+namespace Norrizo.Tools.Gui
+{
+    /// <summary>
+    /// Key for the font cache; two keys are equal only when family name, size and style all match.
+    /// </summary>
+    internal class FontIndexer
+    {
+        private string fontFamilyName;
+        private float fontSize;
+        private FontStyle fontStyle;
+
+        //-------------------------------------------------------------------
+
+        public FontIndexer(string fontFamilyName, float fontSize, FontStyle fontStyle)
+        {
+            this.fontFamilyName = fontFamilyName;
+            this.fontSize = fontSize;
+            this.fontStyle = fontStyle;
+        }
+
+        //-------------------------------------------------------------------
+
+        public override int GetHashCode()
+        {
+            // Hash uses only the family name, so sizes and styles of one family share a bucket,
+            // consistent with Equals.
+            return fontFamilyName.GetHashCode();
+        }
+
+        public override bool Equals(object obj)
+        {
+            if (!(obj is FontIndexer))
+                return false;
+
+            FontIndexer o = (FontIndexer)obj;
+
+            return ((fontFamilyName == o.fontFamilyName) &&
+                (fontSize == o.fontSize) &&
+                (object.Equals(fontStyle, o.fontStyle)));
+        }
+
+        //-------------------------------------------------------------------
+
+        public override string ToString()
+        {
+            return "FontIndexer "
+                + fontFamilyName
+                + "(" + fontSize + ")";
+        }
+    }
+
+    /// <summary>
+    /// Process-wide cache of fonts, one per family, size and style; returned fonts are shared and
+    /// must not be disposed by callers.
+    /// </summary>
+    public class FontManager
+    {
+        private Dictionary<FontIndexer, Font> fontList = new Dictionary<FontIndexer, Font>();
+
+        //-------------------------------------------------------------------
+        /////////////////////////////////////////////////////////////////////
+        //
+        // singleton
+
+        private static FontManager singleton;
+
+        private static FontManager Singleton
+        {
+            get
+            {
+                // Lazy creation has no lock, so two threads on first use could each build an
+                // instance.
+                if (singleton == null)
+                {
+                    singleton = new FontManager();
+                }
+                
+                return singleton;
+            }
+        }
+
+        //-------------------------------------------------------------------
+        /////////////////////////////////////////////////////////////////////
+        //
+        // Font retrieving
+
+        public static Font GetFont(string fontFamily, float fontSize, FontStyle fontStyle)
+        {
+            FontIndexer indexer = new FontIndexer(fontFamily, fontSize, fontStyle);
+
+            //----------------
+            // Allows multiple threads since we use singleton manager
+
+            lock (Singleton)
+            {
+                //----------------
+                // Check if font has already been created
+
+                if (Singleton.fontList.ContainsKey(indexer))
+                {
+                    return Singleton.fontList[indexer];
+                }
+
+                Font desiredFont = new Font(fontFamily, fontSize, fontStyle);
+
+                Singleton.fontList.Add(indexer, desiredFont);
+
+                return desiredFont;
+            }
+        }
+
+        public static Font GetFont(Font prototype, FontStyle fontStyle)
+        {
+            // Size in points is used, so a prototype measured in another unit yields a point-sized
+            // font of the same nominal size.
+            return GetFont(prototype.FontFamily.Name, prototype.SizeInPoints, fontStyle);
+        }
+
+        public static Font GetFont(Font prototype, float fontSize, FontStyle fontStyle)
+        {
+            return GetFont(prototype.FontFamily.Name, fontSize, fontStyle);
+        }
+
+        public static Font GetFont(Font prototype, float fontSize)
+        {
+            return GetFont(prototype.FontFamily.Name, fontSize, prototype.Style);
+        }
+
+        public static Font GetFont(Font prototype)
+        {
+            // Uses Size rather than SizeInPoints, unlike the other overloads, so it matches them
+            // only for point-sized fonts.
+            return GetFont(prototype.FontFamily.Name, prototype.Size, prototype.Style);
+        }
+
+        public static Font GetFont(Font prototype, FontFamily fontFamily)
+        {
+            return GetFont(fontFamily.Name, prototype.SizeInPoints, prototype.Style);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarlaLin.BLL
+{
+    /// <summary>
+    /// Empty type with no members.
+    /// </summary>
+    internal class PricingResponse30
+    {
+
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Data;
+
+namespace Pricing_Bank
+{
+    public class FinancialDataSet_Bank : QuoteEvaluation.FinancialDataSet
+    {
+        public FinancialDataSet_Bank(DataSet dataSet): base(dataSet)
+        {
+            // Tables are built only when the wrapped data set is empty, so a data set that already
+            // holds tables keeps its own schema and is never rebuilt here.
+            if (this.dataSet.Tables.Count == 0) InitializeIt();
+        }
+
+        public override void InitializeIt()
+        {
+            // The base tables are created first; the extension lookup reads the
+            // "UnderlyingExtension" table, which this class does not add itself.
+            base.InitializeIt();
+
+            DataTable dataTable;
+            DataColumn c1, c2;	 
+
+            // UnderlyingFutureBasis dataTable
+            dataTable = addTableToDataSet("UnderlyingFutureBasis");
+            c1 = addColumnToTable_String(dataTable, "Code", 64);
+            c2 = addColumnToTable_DateTime(dataTable, "ExpiryDate", DateTime.MinValue);
+            addColumnToTable_Double(dataTable, "MarketBasis", double.NaN);
+            // Code plus ExpiryDate is the key, so each underlying has at most one basis row per
+            // expiry.
+            setPrimaryKeyToTable(dataTable, new DataColumn[] { c1, c2 });
+        }
+
+        public DataRow UnderlyingExtension(string underlyingCode)
+        {
+            DataTable dataTable = pointToTheDataTableNamed("UnderlyingExtension");
+            return pointToDataRowByKeysOrCreateIt(dataTable, new object[] { underlyingCode });
+        }
+        public DataRow UnderlyingFutureBasis(string underlyingCode, DateTime futureExpiryDate)
+        {
+            DataTable dataTable = pointToTheDataTableNamed("UnderlyingFutureBasis");
+            return pointToDataRowByKeysOrCreateIt(dataTable, new object[] { underlyingCode, futureExpiryDate });
+        }
+        public DataRow[] UnderlyingFutureBases(string underlyingCode)
+        {
+            DataTable dataTable = pointToTheDataTableNamed("UnderlyingFutureBasis");
+            // Matches only the leading Code key column, returning every expiry row for that
+            // underlying.
+            return selectDataRowsByWellRankedPrimaryKeys(dataTable, new object[] { underlyingCode });
+        }
+    }
+}

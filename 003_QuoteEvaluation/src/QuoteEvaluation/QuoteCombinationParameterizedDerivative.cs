@@ -1,0 +1,43 @@
+using System.Xml;
+
+namespace QuoteEvaluation
+{
+	/// <summary>
+	/// Combination of parameterized derivatives; legs and their sum-product greeks are reported.
+	/// </summary>
+	public class QuoteCombinationParameterizedDerivative : QuoteCombination
+	{
+		internal QuoteCombinationParameterizedDerivative (
+			QuoteInfo info,
+			Underlying underlying,
+			Reference reference,
+			TradingInterest[] tradingInterests,
+			Leg[] legs,
+			XmlDocument xmlDocumentQuoteEvaluationReply
+			) :base(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply)
+		{}
+
+		public override void EvaluationReply (
+			FinancialToolBox financialToolBox
+			)
+		{
+			base.EvaluationReply(financialToolBox);
+			legSumProduct.AppendGreeksAsLegItemXmlNodes();
+			evaluateTradingInterests(financialToolBox);
+			base.cleanXmlDocumentQuoteEvaluationReply();
+		}
+
+		protected override Items evaluateTradingInterest (
+			FinancialToolBox financialToolBox,
+			double price
+			)
+		{
+			// The per-leg data are built but no implied parameter is derived, so every trading
+			// interest gets empty Items.
+			LegParameterizedDerivativeData[] legParameterizedDerivativeDatas = new LegParameterizedDerivativeData[legs.Length];
+			for ( int legIndex = 0; legIndex < legs.Length; legIndex++ )
+				legParameterizedDerivativeDatas[legIndex] = ((LegParameterizedDerivative)legs[legIndex]).CreateLegParameterizedDerivativeData();
+			return new Items();
+		}
+	}
+}
