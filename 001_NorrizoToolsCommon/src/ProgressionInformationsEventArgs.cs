@@ -2,23 +2,25 @@ using System;
 
 namespace Norrizo.Tools.Common {
     /// <summary>
-    /// Event data that carries only an untyped payload and no percentage.
+    /// Event data that carries a message and its level, and no percentage.
     /// </summary>
     public class ProgressionInformationsEventArgs : EventArgs {
-        private readonly object args;
+        public enum Level { BeginStep, EndStep, Info, Warning, DsetaError, CodeError }
+
+        private readonly Level messageLevel;
+        private readonly string message;
 
         #region Constructeurs
-        public ProgressionInformationsEventArgs(object args) {
-            this.args = args;
+        public ProgressionInformationsEventArgs(Level messageLevel, string message) {
+            this.messageLevel = messageLevel;
+            this.message = message;
         }
         #endregion
 
         #region Accesseurs
 
-        /// <summary>
-        /// Returns the object given to the constructor unchanged, which may be null.
-        /// </summary>
-        public object InformationsUserState { get { return args; } }
+        public Level MessageLevel { get { return messageLevel; } }
+        public string Message { get { return message; } }
         #endregion
     }
 
