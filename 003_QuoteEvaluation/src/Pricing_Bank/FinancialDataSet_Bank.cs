@@ -14,8 +14,6 @@ namespace Pricing_Bank
 
         public override void InitializeIt()
         {
-            // The base tables are created first; the extension lookup reads the
-            // "UnderlyingExtension" table, which this class does not add itself.
             base.InitializeIt();
 
             DataTable dataTable;
@@ -29,6 +27,25 @@ namespace Pricing_Bank
             // Code plus ExpiryDate is the key, so each underlying has at most one basis row per
             // expiry.
             setPrimaryKeyToTable(dataTable, new DataColumn[] { c1, c2 });
+
+            // UnderlyingExtension dataTable: what the toolbox reads per underlying, in percents a
+            // year but the spot
+            dataTable = addTableToDataSet("UnderlyingExtension");
+            c1 = addColumnToTable_String(dataTable, "Code", 64);
+            addColumnToTable_Double(dataTable, "Spot", double.NaN);
+            addColumnToTable_Double(dataTable, "Volatility", double.NaN);
+            addColumnToTable_Double(dataTable, "Repo", 0d);
+            addColumnToTable_Double(dataTable, "Dividend", 0d);
+            setPrimaryKeyToTable(dataTable, new DataColumn[] { c1 });
+        }
+
+        /// <summary>
+        /// Replaces the rows by those of the file, read with its schema.
+        /// </summary>
+        public void Reload(string dataSetPath)
+        {
+            this.dataSet.Clear();
+            this.dataSet.ReadXml(dataSetPath, XmlReadMode.ReadSchema);
         }
 
         public DataRow UnderlyingExtension(string underlyingCode)

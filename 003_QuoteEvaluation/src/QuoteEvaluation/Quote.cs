@@ -190,7 +190,7 @@ namespace QuoteEvaluation
 			if ( !quoteIsEvaluatable )
 			{
 				infoCannotBeEvaluated += "it is neither a mono-leg Quote nor an multi-homogeneous-leg Quote.";
-				XmlToolBox.EvaluationError(infoCannotBeEvaluated);
+				xmlDocumentQuoteEvaluationReply = XmlToolBox.EvaluationError(infoCannotBeEvaluated);
 				return new QuoteCannotBeEvaluated(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply);
 			}
 			// With an empty Legs list legsLength is 0, which takes the multi-leg path with the
@@ -359,8 +359,11 @@ namespace QuoteEvaluation
 			newXmlNodeTradingInterestItem.SetAttribute("Name", "ImpliedParameter");
 			newXmlNodeTradingInterestItem.SetAttribute("Value", impliedParameterValue.ToString(impliedParameterFormat));
 			newXmlNodeTradingInterest.AppendChild(newXmlNodeTradingInterestItem);
-			// Appended under the first TradingInterests element anywhere in the reply.
-			XmlDocumentQuoteEvaluationReply.SelectSingleNode("//TradingInterests").AppendChild(newXmlNodeTradingInterest);
+			// Appended under the first TradingInterests element anywhere in the reply; an error
+			// reply has none.
+			XmlNode xmlNodeTradingInterests = XmlDocumentQuoteEvaluationReply.SelectSingleNode("//TradingInterests");
+			if ( xmlNodeTradingInterests != null )
+				xmlNodeTradingInterests.AppendChild(newXmlNodeTradingInterest);
 		}
 
 		/// <summary>

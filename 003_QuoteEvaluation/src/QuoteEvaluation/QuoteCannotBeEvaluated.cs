@@ -4,8 +4,7 @@ using System.Xml;
 namespace QuoteEvaluation
 {
 	/// <summary>
-	/// Returned for rejected leg mixes; the reply stays a copy of the request plus the error logged
-	/// by New.
+	/// Returned for rejected leg mixes; the reply is the error document built by New.
 	/// </summary>
 	public class QuoteCannotBeEvaluated : Quote
 	{

@@ -32,12 +32,10 @@ namespace QuoteEvaluation
 			double price
 			)
 		{
-			// The per-leg data are built but no implied parameter is derived, so every trading
-			// interest gets empty Items.
 			LegParameterizedDerivativeData[] legParameterizedDerivativeDatas = new LegParameterizedDerivativeData[legs.Length];
 			for ( int legIndex = 0; legIndex < legs.Length; legIndex++ )
 				legParameterizedDerivativeDatas[legIndex] = ((LegParameterizedDerivative)legs[legIndex]).CreateLegParameterizedDerivativeData();
-			return new Items();
+			return financialToolBox.ImpliedValuationParameterOfParameterizedDerivativeCombination(legParameterizedDerivativeDatas, price);
 		}
 	}
 }

@@ -29,11 +29,11 @@ namespace QuoteEvaluation
 				xmlDocumentQuoteEvaluationReply
 				)
 		{
-			// Assumes the put is legs[0] and the call legs[1]; IsEuropeanSynthetic also accepts
-			// the reverse order, so the names can be swapped.
-			leg1_P = (LegOptionVanilla) legs[0];
-			leg2_C = (LegOptionVanilla) legs[1];
-			// The synthetic takes its multiplier, expiry and strike from the first leg; the call
+			// IsEuropeanSynthetic accepts the put and the call in either order.
+			int putIndex = legs[0].DerivativeTypePricerCode == "P" ? 0 : 1;
+			leg1_P = (LegOptionVanilla) legs[putIndex];
+			leg2_C = (LegOptionVanilla) legs[1 - putIndex];
+			// The synthetic takes its multiplier, expiry and strike from the put leg; the call
 			// leg has the opposite multiplier.
 			leg = new LegEuropeanSynthetic(
 				"",
