@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Forms;
 using GarlaLin.PricingService;
-using Norrizo.Tools.Log;
-using UTSTrace;
+using Norrizo.Tools.Common;
 using System.Threading;
 
 namespace GarlaLin
@@ -15,7 +14,7 @@ namespace GarlaLin
         [STAThread]
         static void Main()
         {
-            Norrizo.Tools.Log.Log.Init();
+            Log.Init();
             try
             {
                 Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
@@ -26,13 +25,13 @@ namespace GarlaLin
             }
             finally
             {
-                Norrizo.Tools.Log.Log.Dispose();
+                Log.Dispose();
             }
         }
 
         private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
         {
-            Norrizo.Tools.Log.Log.Error(e.Exception);
+            Log.Error(e.Exception);
         }
     }
 }

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
-using Norrizo.Tools.Log;
+using Norrizo.Tools.Common;
 using GarlaLin.Communication;
 using DevExpress.XtraEditors;
 using System.Reflection;
@@ -154,7 +154,7 @@ namespace GarlaLin
             }
             if (remotingMarshaledObject != null)
             {
-                RemotingServices.Unmarshal(this.remotingMarshaledObject); 
+                RemotingServices.Disconnect(this.remotingServer);
             }
         }
 

@@ -21,6 +21,7 @@ using System.Windows.Forms;
 using System.Runtime.Remoting.Metadata.W3cXsd2001;
 using GarlaLin.Communication;
 using Microsoft.Office.Interop.Excel;
+using Norrizo.Tools.Common;
 
 namespace GarlaLin.Communication
 {
@@ -141,9 +142,10 @@ namespace GarlaLin.Communication
             int port = readPort();
 
             //Host bi-directionnal
-            Uri wcfSvcBaseAddress = new Uri(string.Format("net.tcp://{0}:{1}", IPAddress.Any, port));
-            // The listener binds on all interfaces, but the URL shown in the window uses the
-            // loopback address and the "/PricingService" suffix.
+            // Mono cannot open a base address of 0.0.0.0: the loopback address is given (on .NET the
+            // default wildcard binding still listens on all interfaces). The URL shown in the window
+            // adds the "/PricingService" suffix.
+            Uri wcfSvcBaseAddress = new Uri(string.Format("net.tcp://{0}:{1}", IPAddress.Loopback, port));
             wcfHost = new ServiceHost(typeof(GarlaLin.PricingService.PricingService), wcfSvcBaseAddress);
 
             wcfHost.CloseTimeout = readWcfCloseTimeout();
@@ -151,11 +153,16 @@ namespace GarlaLin.Communication
             wcfHostUrl = "net.tcp://127.0.0.1:" + port + "/PricingService";
             owner.WCF_URL = wcfHostUrl;
             owner.NbConnectedClients = currentClients.Count;
-            // Takes the first endpoint and assumes it exposes a "ComputeDerivatives" operation
-            // with a DataContractSerializer behavior; otherwise this line throws a
-            // NullReferenceException while the host is being built.
-            wcfHost.Description.Endpoints[0].
-                Contract.Operations.Find("ComputeDerivatives").Behaviors.Find<DataContractSerializerOperationBehavior>().MaxItemsInObjectGraph = 10000000; // Increase the Pricing Service Limit for the size of the object sent on the network
+            // Takes the first endpoint and assumes it exposes a "ComputeDerivatives" operation.
+            // Mono's WCF gives it no DataContractSerializer behavior until one is added.
+            OperationDescription computeDerivatives = wcfHost.Description.Endpoints[0].Contract.Operations.Find("ComputeDerivatives");
+            DataContractSerializerOperationBehavior serializerBehavior = computeDerivatives.Behaviors.Find<DataContractSerializerOperationBehavior>();
+            if (serializerBehavior == null)
+            {
+                serializerBehavior = new DataContractSerializerOperationBehavior(computeDerivatives);
+                computeDerivatives.Behaviors.Add(serializerBehavior);
+            }
+            serializerBehavior.MaxItemsInObjectGraph = 10000000; // Increase the Pricing Service Limit for the size of the object sent on the network
 
         }
 
@@ -627,9 +634,9 @@ namespace GarlaLin.Communication
         #region IPricerCommunication Members
 
         /// <summary>
-        /// With no CustomCommandsDataSetPath setting, an empty data set is written to
-        /// TraceDirectory\CustomFieldsDataSet.xml and the user is told to configure it. If the path
-        /// is set but the file is absent, an empty data set is used.
+        /// With no CustomFieldsDataSetPath setting, an empty data set is written to
+        /// TraceDirectory\CustomFieldsDataSet.xml, the user is told to configure it, and that file
+        /// is loaded. If the path is set but the file is absent, an empty data set is used.
         /// </summary>
         public void Init()
         {
@@ -646,9 +653,10 @@ namespace GarlaLin.Communication
             else
             {
                 financialData = new FinancialDataSet_Bank(dataSet);
-                SaveDataSetFrom(ConfigurationManager.AppSettings["TraceDirectory"].ToString() + "\\CustomFieldsDataSet.xml");
-                MessageBox.Show(ConfigurationManager.AppSettings["TraceDirectory"].ToString() + "\\CustomFieldsDataSet.xml has been created. You should copy this file to another location and add the following entry in PricingService_EntityIntegration.exe.config:\n\n<add key=\"CustomFieldsDataSetPath\" value=\"yourNewLocation\\CustomFieldsDataSet.xml\"/>");
-                LoadDatasetFrom(dataSetPath);
+                string savedDataSetPath = ConfigurationManager.AppSettings["TraceDirectory"].ToString() + "\\CustomFieldsDataSet.xml";
+                SaveDataSetFrom(savedDataSetPath);
+                MessageBox.Show(savedDataSetPath + " has been created. You should copy this file to another location and add the following entry in PricingService_EntityIntegration.exe.config:\n\n<add key=\"CustomFieldsDataSetPath\" value=\"yourNewLocation\\CustomFieldsDataSet.xml\"/>");
+                LoadDatasetFrom(savedDataSetPath);
             }
             this.financialToolBox = new FinancialToolBox_Bank(financialData);
             bridgehost.DisplayConnectionStatus("Using custom code");
@@ -674,12 +682,23 @@ namespace GarlaLin.Communication
 
         public string[] ForwardGetPricingCommandList()
         {
-            return new string[] { "Command01", "Command02", "Command03" };
+            return this.financialToolBox.GetRefreshPricingCommandList();
         }
 
+        /// <summary>
+        /// Refreshes the request's quote with the command, then replies with its evaluation.
+        /// </summary>
         public string ForwardCustomCommand(string xmlPricingRequest, string pricingCommand)
         {
-            throw new NotImplementedException("Not implemented yet");
+            // Same culture as ForwardComputeDerivatives, for the parse of the request's doubles.
+            Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("en-GB");
+            XmlDocument xmlRequest = new XmlDocument();
+            xmlRequest.LoadXml(xmlPricingRequest);
+
+            QuoteEvaluation.Quote quote = QuoteEvaluation.Quote.New(xmlRequest);
+            this.financialToolBox.Refresh(quote, pricingCommand);
+            quote.EvaluationReply(this.financialToolBox);
+            return quote.XmlDocumentQuoteEvaluationReply.OuterXml;
         }
 
         #endregion

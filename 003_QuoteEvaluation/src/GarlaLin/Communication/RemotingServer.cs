@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Runtime.Remoting.Lifetime;
 using Norrizo.PricingService;
+using Norrizo.Tools.Common;
 
 namespace GarlaLin.Communication
 {   

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
-using Norrizo.Tools.Log;
+using Norrizo.Tools.Common;
 using GarlaLin.Communication;
 
 namespace GarlaLin.PricingService
