@@ -476,13 +476,13 @@ namespace GarlaLin.Communication
                         AsyncResult.AsyncWaitHandle.WaitOne();
                         AsyncResult.AsyncWaitHandle.Close();
 
-                        socket.EndReceive(AsyncResult);
+                        bool closed = socket.EndReceive(AsyncResult) == 0;
 
                         // BitConverter uses machine byte order, which matches the little-endian
                         // request framing on x86/x64.
                         int size = BitConverter.ToInt32(dataSize, 0);
 
-                        byte[] buffer = receiveMessage(socket, size);
+                        byte[] buffer = closed ? null : receiveMessage(socket, size);
 
                         // null means the pricer closed the push connection; the inner loop ends
                         // and the outer loop reconnects.
