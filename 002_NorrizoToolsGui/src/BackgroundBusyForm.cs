@@ -287,8 +287,8 @@ namespace Norrizo.Tools.Gui
 				buttonAbort.Left -= SystemInformation.DragSize.Width;
 			}
 			Size = new Size(width, height);
-			if (this.ParentForm != null)
-			{ DrawingTools.CenterForm(this, this.ParentForm); }
+			if (this.parentForm != null)
+			{ DrawingTools.CenterForm(this, this.parentForm); }
 		}
 
 

@@ -440,7 +440,7 @@ namespace Norrizo.Tools.Gui
 						addProgressionInformations(UserState);
 					}
 					else
-						addProgressionInformations(new ProgressionInformationsEventArgs(ProgressionInformationsEventArgs.Level.Information, e.UserState.ToString()));
+						addProgressionInformations(new ProgressionInformationsEventArgs(ProgressionInformationsEventArgs.Level.Info, e.UserState.ToString()));
 				}
 			}
 		}

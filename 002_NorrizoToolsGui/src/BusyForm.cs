@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using Norrizo.Tools.Common;
+using LogTools = Norrizo.Tools.Common.LogTools;
 
 namespace Norrizo.Tools.Gui {
 	/// <summary>
@@ -13,10 +14,10 @@ namespace Norrizo.Tools.Gui {
 		private System.Windows.Forms.Label label;
 		private System.Windows.Forms.PictureBox pictureBox;
 
-		public BusyForm(Form frozenForm, string title) : this(frozenForm, title, null, LogTools.LogLevel.Admin) {
+		public BusyForm(Form frozenForm, string title) : this(frozenForm, title, null, LogTools.LogLevel.AdminInfo) {
 		}
 
-		public BusyForm(Form frozenForm, string title, Image image) : this(frozenForm, title, image, LogTools.LogLevel.Admin) {
+		public BusyForm(Form frozenForm, string title, Image image) : this(frozenForm, title, image, LogTools.LogLevel.AdminInfo) {
 		}
 
 
@@ -140,7 +141,7 @@ namespace Norrizo.Tools.Gui {
 				// Duration is measured from startingDate, set in OnLoad.
 				string message = String.Format(Gui.Properties.Resources.BusyTaskDone, this.title, DateTimeTools.TimeSpanFormat(DateTime.Now - this.startingDate));
 				switch (logLevel) {
-					case LogTools.LogLevel.Admin:
+					case LogTools.LogLevel.AdminInfo:
 						Log.AdminInfo(message);
 						break;
 

@@ -233,9 +233,12 @@ namespace Norrizo.Tools.Gui
 
         #region IProgressReporter Members
 
+        /// <summary>
+        /// The form offers no way to cancel, so a task checking this goes on.
+        /// </summary>
         public bool CancellationPending
         {
-            get { throw new Exception("The method or operation is not implemented."); }
+            get { return false; }
         }
 
         public bool ShowProgressBar
