@@ -197,7 +197,7 @@ namespace Norrizo.Tools.Gui
 			// Only one viewer exists at a time, and any previous one is disposed first.
 			if (singleton != null)
 			{
-				Boolean toggle = (singleton.pictureBox.Image == imageToShow);
+				Boolean toggle = (!singleton.IsDisposed && singleton.pictureBox.BackgroundImage == imageToShow);
 				singleton.Dispose();
 				singleton = null;
 

@@ -109,6 +109,13 @@ namespace Norrizo.Tools.Gui
             addStackHyperlinks();
         }
 
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            // Mono drops the formatting made before the handle exists, so it is made again.
+            addStackHyperlinks();
+        }
+
         public void RefreshText()
         {
             // Re-assigning the text re-runs TextChanged, which reapplies links and bold to the
