@@ -165,23 +165,24 @@ namespace Norrizo.Tools.Gui
                 return;
             }
             BeginUpdate();
+            TreeNode node = null;
             try
             {
-                TreeNode node = null;
                 foreach (LogMessage msg in messages)
                 {
                     node = addMessage(msg);
                 }
                 trim(debugNodes, DebugHighThreshold, DebugLowThreshold);
                 trim(importantNodes, ImportantHighThreshold, ImportantLowThreshold);
-                if (node.TreeView != null)
-                {
-                    node.EnsureVisible();
-                }
             }
             finally
             {
                 EndUpdate();
+            }
+            // After EndUpdate: Mono ignores EnsureVisible during an update.
+            if (node.TreeView != null)
+            {
+                node.EnsureVisible();
             }
         }
 

@@ -214,7 +214,9 @@ namespace GarlaLin.Tests.Bridge
                 program.Remoting().SetConfigurationParameters(new NameValueCollection { { "mode", "DirectCode" } }, "e", "a");
                 Wait.Until(() => window.Log().Any(line => line.EndsWith(" Connecting by Remoting.")));
 
-                Assert.Equal("False True Normal", window.MinimizeThenClickTray());
+                Assert.Equal("False True Normal True", window.MinimizeThenClickTray());
+                Assert.Equal("Direct code injection", window.Text("textBoxPricerType"));
+                Assert.DoesNotContain("ERROR", program.LogFile());
 
                 Assert.True(client.Service.Ping());
                 window.Close();

@@ -221,18 +221,20 @@ namespace GarlaLin.Tests.Bridge
         }
 
         /// <summary>
-        /// Asks for a minimized window (Xvfb has no window manager to do it, so the window stays
-        /// as it was), then clicks the tray icon; returns the tray icon's and the taskbar's
-        /// visibility and the window state.
+        /// Minimizes the window and restores it as a window manager does (Xvfb runs none), then
+        /// clicks the tray icon; returns the tray icon's and the taskbar's
+        /// visibility, the window state, and whether the pricer's message clears the buttons.
         /// </summary>
         public string MinimizeThenClickTray()
         {
             NotifyIcon tray = (NotifyIcon)form.GetType().GetField("notifyIcon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            GuiDialogs.WindowManager.SetMinimized(OnWindow(() => form.Handle), true);
+            Wait.Until(() => OnWindow(() => !form.ShowInTaskbar));
+            GuiDialogs.WindowManager.SetMinimized(OnWindow(() => form.Handle), false);
             return OnWindow(() =>
             {
-                form.WindowState = FormWindowState.Minimized;
                 form.GetType().GetMethod("notifyIcon_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tray, EventArgs.Empty });
-                return tray.Visible + " " + form.ShowInTaskbar + " " + form.WindowState;
+                return tray.Visible + " " + form.ShowInTaskbar + " " + form.WindowState + " " + (Find("tbxPricerMessage").Bottom < Find("btnFormerMessage").Top);
             });
         }
 

@@ -21,7 +21,7 @@ namespace GarlaLin.Tests.Bridge
             Assert.Equal("warning 3|warning 4|Title", nodes[0]);
             Assert.Equal("warning 3|debug 3|warning 4|debug 4|Title", nodes[1]);
             Assert.Equal("line 1|line 2|details AdminInfo", nodes[2]);
-            Assert.Equal("False True", nodes[3]);
+            Assert.Equal("False True True", nodes[3]);
         }
     }
 
@@ -38,7 +38,7 @@ namespace GarlaLin.Tests.Bridge
             LogTreeView.DebugLowThreshold = 2;
             using (Form form = new Form())
             using (LogTreeView standard = new LogTreeView())
-            using (LogTreeView advanced = new LogTreeView { Mode = LogTreeView.AdvancedMode.Advanced, ClosingEnabled = false })
+            using (LogTreeView advanced = new LogTreeView { Mode = LogTreeView.AdvancedMode.Advanced, ClosingEnabled = false, Height = 40 })
             {
                 form.Controls.Add(standard);
                 form.Controls.Add(advanced);
@@ -53,13 +53,14 @@ namespace GarlaLin.Tests.Bridge
                 Application.DoEvents();
                 Func<LogTreeView, string> texts = view => string.Join("|", view.Nodes.Cast<TreeNode>().Select(n => n.Text.Substring(9)));
                 TreeNode info = advanced.Nodes.Cast<TreeNode>().Last();
+                bool newestInView = info.IsVisible;
                 info.Collapse();
                 return new[]
                 {
                     texts(standard),
                     texts(advanced),
                     string.Join("|", info.Nodes.Cast<TreeNode>().Select(n => n.Text)) + " " + info.ImageKey,
-                    standard.Nodes.Cast<TreeNode>().Last().IsExpanded + " " + info.IsExpanded
+                    standard.Nodes.Cast<TreeNode>().Last().IsExpanded + " " + info.IsExpanded + " " + newestInView
                 };
             }
         }

@@ -17,9 +17,25 @@ namespace GarlaLin.Tests.GuiDialogs
         [DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
         [DllImport("libX11")] static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, IntPtr[] data, int count);
         [DllImport("libX11")] static extern int XFlush(IntPtr display);
+        [DllImport("libX11")] static extern int XQueryTree(IntPtr display, IntPtr window, out IntPtr root, out IntPtr parent, out IntPtr children, out int count);
 
         static readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
-        const int XA_WINDOW = 33;
+        const int XA_ATOM = 4, XA_WINDOW = 33;
+
+        /// <summary>
+        /// Marks the window minimized, or no longer, in its _NET_WM_STATE property, as a window
+        /// manager does when the window is minimized or restored.
+        /// </summary>
+        public static void SetMinimized(IntPtr window, bool minimized)
+        {
+            // The property is on the frame around the client window that Handle names.
+            IntPtr root, children;
+            int count;
+            XQueryTree(display, window, out root, out window, out children, out count);
+            IntPtr[] states = minimized ? new[] { XInternAtom(display, "_NET_WM_STATE_HIDDEN", false) } : new IntPtr[0];
+            XChangeProperty(display, window, XInternAtom(display, "_NET_WM_STATE", false), (IntPtr)XA_ATOM, 32, 0, states, states.Length);
+            XFlush(display);
+        }
 
         /// <summary>
         /// Activates the form, which must not be active yet, and waits for its Activated event.

@@ -124,6 +124,8 @@ namespace GarlaLin
 
         void UTS_Bridge_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again each time it recreates the window, as ShowInTaskbar does.
+            this.Load -= UTS_Bridge_Load;
             try
             {
                 host = BridgeHost.FactoryBridgeHost(this);
@@ -256,6 +258,9 @@ namespace GarlaLin
             if (WindowState == FormWindowState.Minimized)
             {
                 notifyIcon.Visible = true;
+                // When Mono recreates the window, a multiline TextBox takes back the height last
+                // set on it, not the one its anchors gave it.
+                tbxPricerMessage.Height = tbxPricerMessage.Height;
                 ShowInTaskbar = false;
             }
         }
