@@ -82,6 +82,15 @@ namespace GarlaLin.Tests.Pricing
         }
 
         [Fact]
+        public void ForwardAndBasisSpreadsAreTheDifferenceOfTheirLegs()
+        {
+            XmlDocument reply = request.Price("SX5E", Cash(4000), Leg("D", "W", -1, Date(90)) + Leg("D", "W", 1, Date(270)));
+            Assert.Equal(Forward(270) - Forward(90), Leg0(reply, "Price"), 0.005);
+            reply = request.Price("SX5E", Cash(4000), Leg("D", "B", -1, Date(90)) + Leg("D", "B", 1, "2030-12-20"));
+            Assert.Equal(-250 - (Forward(90) - 4000), Leg0(reply, "Price"), 0.005);
+        }
+
+        [Fact]
         public void VanillaCombinationSumsItsLegsAndImpliesOneVolatility()
         {
             // Worked out apart: the 4000-4400 call spread is worth 145.1003 at 20 %, 147.5448 at 25 %.

@@ -4,9 +4,9 @@ using System.Xml;
 namespace QuoteEvaluation
 {
 	/// <summary>
-	/// Basis leg: the future of this expiry less the cash spot.
+	/// Basis leg, a kind of future: the future of this expiry less the cash spot.
 	/// </summary>
-	public class LegBasis : LegDeltaOne
+	public class LegBasis : LegFuture
 	{
 		internal LegBasis (
 			string derivativeClassPricerCode,

@@ -4,9 +4,9 @@ using System.Xml;
 namespace QuoteEvaluation
 {
 	/// <summary>
-	/// Forward leg, priced from the reference cash spot.
+	/// Forward leg, a kind of future priced from the reference cash spot.
 	/// </summary>
-	public class LegForward : LegDeltaOne
+	public class LegForward : LegFuture
 	{
 		internal LegForward (
 			string derivativeClassPricerCode,

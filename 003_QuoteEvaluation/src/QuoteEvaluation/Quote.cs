@@ -215,8 +215,8 @@ namespace QuoteEvaluation
 			}
 			if ( leg0 is LegDeltaOne )
 			{
-				// Every leg of a delta-one spread is cast to LegFuture and switched to absolute
-				// prices, so a leg that is not a LegFuture throws here.
+				// Every leg of a delta-one spread (future, forward or basis: all LegFuture) is
+				// switched to absolute prices.
 				foreach ( Leg leg in legs )
 				   ((LegFuture)leg).isPercent = false;
 				return new QuoteSpreadDeltaOne(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply);
