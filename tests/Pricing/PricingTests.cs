@@ -128,11 +128,14 @@ namespace GarlaLin.Tests.Pricing
         [Fact]
         public void JellyRollImpliesTheRepoBetweenItsExpiries()
         {
+            // Two rolls, the first synthetic bought: priced, as the market prices it, for one roll.
             double roll = DiscountFactor(730) * (Forward(730) - 4000) - DiscountFactor(365) * (Forward(365) - 4000);
-            string legs = Option("P", 1, 365, 4000) + Option("C", -1, 365, 4000) + Option("P", -1, 730, 4000) + Option("C", 1, 730, 4000);
-            XmlDocument reply = request.Price("SX5E", Cash(4000), legs, roll + 5);
+            string legs = Option("P", -2, 365, 4000) + Option("C", 2, 365, 4000) + Option("P", 2, 730, 4000) + Option("C", -2, 730, 4000);
+            XmlDocument reply = request.Price("SX5E", Cash(4000), legs, roll + 5, Math.Round(roll, 2));
             Assert.Equal(roll, Leg0(reply, "Premium"), 0.005);
+            Assert.Equal(Math.Round(roll, 2), Leg0(reply, "FairValue"));
             Assert.Equal(0.5 - 100 * Math.Log(1 + 5 / DiscountFactor(730) / Forward(730)), Implied(reply, "TI0"), 0.00005);
+            Assert.Equal(0.5, Implied(reply, "TI1"), 0.005);
         }
 
         [Fact]

@@ -334,9 +334,9 @@ namespace Pricing_Bank
 		}
 
 		/// <summary>
-		/// The roll's premium is the second synthetic (call less put) less the first, for one unit;
-		/// the fair value is the quote's: times the multiplier, negative when the first synthetic
-		/// is bought.
+		/// The roll's premium is the second synthetic (call less put) less the first, for one unit.
+		/// It is also the fair value, the level a roll trades at whichever side and size the quote
+		/// takes, with which ImpliedRepoOfEuropeanJellyRollMarketPremium compares a market price.
 		/// </summary>
 		public override GreeksEuropeanJellyRoll GreeksOfEuropeanJellyRoll(double multiplier, DateTime expiryDate1, double strike1, DateTime expiryDate2, double strike2, bool isFirstSyntheticSold, Reference reference, Underlying underlying)
 		{
@@ -355,7 +355,7 @@ namespace Pricing_Bank
 				"DiscountFactorRate", discountFactorRate2 / discountFactorRate1, "DiscountFactorRepo", discountFactor(repo, days2 - days1),
 				"Dividend", extension(underlying, "Dividend"), "ForwardSpread", forward2 - forward1, "Forward2", forward2,
 				"DiscountFactorRepo2", discountFactor(repo, days2), "DiscountFactorRate2", discountFactorRate2, "DiscountFactorRepo1", discountFactor(repo, days1));
-			greeks.SetFairValue((isFirstSyntheticSold ? 1d : -1d) * multiplier * premium);
+			greeks.SetFairValue(premium);
 			return greeks;
 		}
 
