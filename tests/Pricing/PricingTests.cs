@@ -94,9 +94,15 @@ namespace GarlaLin.Tests.Pricing
         public void VanillaCombinationSumsItsLegsAndImpliesOneVolatility()
         {
             // Worked out apart: the 4000-4400 call spread is worth 145.1003 at 20 %, 147.5448 at 25 %.
-            XmlDocument reply = request.Price("SX5E", Cash(4000), Option("C", 1, 365, 4000) + Option("C", -1, 365, 4400), 147.54479409664546);
+            string legs = Option("C", 1, 365, 4000) + Option("C", -1, 365, 4400);
+            XmlDocument reply = request.Price("SX5E", Cash(4000), legs, 147.54479409664546);
             Assert.Equal(145.10, Leg0(reply, "FairValue"));
             Assert.Equal(20, Leg0(reply, "Volatility"));
+            Assert.Equal(25, Implied(reply, "TI0"));
+            // Priced in percent of the spot.
+            reply = request.Price("SX5E", Cash(4000), legs.Replace("\"IsPriceInPercent\" Value=\"False\"", "\"IsPriceInPercent\" Value=\"True\""), 147.54479409664546 / 40);
+            Assert.Equal(20, Leg0(reply, "Volatility"));
+            Assert.Equal(20, Implied(reply, "IParameterOfFV"));
             Assert.Equal(25, Implied(reply, "TI0"));
         }
 

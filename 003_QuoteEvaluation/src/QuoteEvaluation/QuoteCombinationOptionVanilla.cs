@@ -52,6 +52,10 @@ namespace QuoteEvaluation
 			// The combination fair value is solved back into a volatility, which replaces the
 			// sum-product's Volatility greek.
 			double premium = legSumProduct.greeks.ValueOfTheGreekNamed("FairValue");
+			// The fair value is in points; evaluateTradingInterest reads a percent leg's price as
+			// a percentage of the cash spot.
+			if ( ((LegOptionVanilla) legs[0]).IsPercent )
+				premium = premium * 100d / reference.GetCashSpot();
 			if ( !System.Double.IsNaN(premium) )
 			{
 				Items evaluatedTradingInterest = evaluateTradingInterest(financialToolBox, premium);
