@@ -901,13 +901,15 @@ namespace GarlaLin.Communication
             }
             catch(COMException ex)
             {
+                // The workbook's name is read before Clean releases it.
+                string workbookName = ex.ErrorCode == -2146827284 ? workbooks[0].FullName : null;
                 Clean();
                 switch(ex.ErrorCode)
                 {
                     case -2147417848: //0x8001010a
                         throw new Exception("Excel spreadsheet must have been previously closed : Releasing now resources to COM Excel Application.");
                     case -2146827284: //0x800A03EC
-                        throw new Exception(string.Format("Excel cannot find macro [{0}]. Check parameter 'method' or opened Excel file [{1}] criteria 'path'. Check that this workbook is the current activated workbook in Excel.", pricingMethod, workbooks[0].FullName));
+                        throw new Exception(string.Format("Excel cannot find macro [{0}]. Check parameter 'method' or opened Excel file [{1}] criteria 'path'. Check that this workbook is the current activated workbook in Excel.", pricingMethod, workbookName));
                     default:
                         throw new Exception("Unhandled COM exception when communicating with Excel : " + ex.Message);
                 }
@@ -994,13 +996,15 @@ namespace GarlaLin.Communication
             }
             catch (COMException ex)
             {
+                // The workbook's name is read before Clean releases it.
+                string workbookName = ex.ErrorCode == -2146827284 ? workbooks[0].FullName : null;
                 Clean();
                 switch (ex.ErrorCode)
                 {
                     case -2147417848: //0x8001010a
                         throw new Exception("Excel spreadsheet must have been previously closed : Releasing now resources to COM Excel Application.");
                     case -2146827284: //0x800A03EC
-                        throw new Exception(string.Format("Excel cannot find macro [{0}]. Check parameter 'method' or opened Excel file [{1}] criteria 'path'. Check that this workbook is the current activated workbook in Excel.", pricingMethod, workbooks[0].FullName));
+                        throw new Exception(string.Format("Excel cannot find macro [{0}]. Check parameter 'method' or opened Excel file [{1}] criteria 'path'. Check that this workbook is the current activated workbook in Excel.", pricingMethod, workbookName));
                     default:
                         throw new Exception("Unhandled COM exception when communicating with Excel : " + ex.Message);
                 }
