@@ -190,7 +190,7 @@ namespace Norrizo.Tools.Gui
             {
                 SimpleMessageForm.Show(
                     this,
-                    Properties.Resources.ClientProxySettingApplyingFailed,
+                    string.Format(Properties.Resources.ClientProxySettingApplyingFailed, SelectedWebProxyType),
                     exception);
             }
         }
@@ -223,7 +223,7 @@ namespace Norrizo.Tools.Gui
             {
                 SimpleMessageForm.Show(
                     this,
-                    Properties.Resources.ClientProxySettingApplyingFailed,
+                    string.Format(Properties.Resources.ClientProxySettingApplyingFailed, SelectedWebProxyType),
                     exception.Message,
                     MessageFormLevel.Warning);
 
@@ -265,7 +265,7 @@ namespace Norrizo.Tools.Gui
             {
                 SimpleMessageForm.Show(
                     this,
-                    Properties.Resources.ClientProxySettingApplyingFailed,
+                    string.Format(Properties.Resources.ClientProxySettingApplyingFailed, comboBoxUrl.Text),
                     exception.Message,
                     MessageFormLevel.Warning);
             }

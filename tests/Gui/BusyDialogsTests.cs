@@ -88,6 +88,14 @@ namespace GarlaLin.Tests.Gui
                     }
                     Assert.Equal("Warning AdminInfo", string.Join(" ", log.Messages.Select(m => m.Level)));
                     Assert.Equal("Careful", log.Messages[0].Message);
+
+                    // ConfirmOnExit.Always waits for Ok after a run without errors too.
+                    using (BackgroundBusyForm form = new BackgroundBusyForm(parent, "Quick", null, (s, e) => { }, null, null, false, false, false, false, ConfirmOnExit.Always))
+                    {
+                        GuiThread.When(() => form.Controls.Find("buttonOk", true).Any(b => b.Enabled), () => GuiThread.Click(form, "buttonOk"));
+                        form.ShowDialog(parent);
+                        Assert.Equal("Task completed.", form.Text);
+                    }
                 }
             });
         }

@@ -111,6 +111,10 @@ namespace GarlaLin.Tests.GuiDialogs
 
                         Find<RadioButton>(form, "radioButtonCustomSettings").Checked = true;
                         Assert.False(Find<Button>(form, "buttonOK").Enabled);
+                        string title = null;
+                        WhenShown<SimpleMessageForm>(box => { title = Find<Label>(box, "labelTitle").Text; box.Close(); });
+                        Find<Button>(form, "buttonCheck").PerformClick();
+                        Assert.Equal("'CustomSettings' proxy setting applying failed", title);
                         Find<TextBox>(form, "textBoxAddress").Text = "127.0.0.1";
                         Find<NumericUpDown>(form, "numericUpDownPort").Value = ((IPEndPoint)proxy.LocalEndpoint).Port;
                         Find<TextBox>(form, "textBoxDomain").Text = "dom";
