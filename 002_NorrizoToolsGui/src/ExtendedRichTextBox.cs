@@ -16,7 +16,7 @@ namespace Norrizo.Tools.Gui
     public class ExtendedRichTextBox : RichTextBox
     {
         static readonly Regex externalLinkRegex = new Regex(
-            @"\b(https?|ftp|file)://[^\s<>""]+|\bwww\.[^\s<>""]+|\\\\[^\s<>""]+|\b[A-Z]:\\[^\s<>""]+",
+            @"(\b(https?|ftp|file)://[^\s<>""]+|\bwww\.[^\s<>""]+|\\\\[^\s<>""]+|\b[A-Z]:\\[^\s<>""]+)(?<![.,;:!?)])",
             RegexOptions.IgnoreCase);
 
         private RtfColor textColor = RtfColor.Black;

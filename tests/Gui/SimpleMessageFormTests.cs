@@ -55,7 +55,7 @@ namespace GarlaLin.Tests.Gui
                 using (Form parent = GuiThread.ShownForm())
                 using (LogCapture log = new LogCapture(false))
                 {
-                    bool detailsShown = false, linkUnderlined = false, plainTextUnderlined = true;
+                    bool detailsShown = false, linkUnderlined = false, plainTextUnderlined = true, punctuationUnderlined = true;
                     Color linkColor = Color.Empty;
                     GuiThread.WhenShown<SimpleMessageForm>(form =>
                     {
@@ -66,15 +66,19 @@ namespace GarlaLin.Tests.Gui
                         linkColor = box.SelectionColor;
                         box.Select(0, 3);
                         plainTextUnderlined = box.SelectionFont.Underline;
+                        // A link ends before the punctuation that ends a sentence.
+                        box.Select(box.Text.IndexOf(","), 1);
+                        punctuationUnderlined = box.SelectionFont.Underline;
                         GuiThread.Click(form, "okButton");
                     });
-                    Exception exception = new ApplicationException(@"See \\server\share or http://example.com/help");
+                    Exception exception = new ApplicationException(@"See \\server\share, or http://example.com/help");
                     Assert.Equal(MessageFormDialogResult.Ok, SimpleMessageForm.Show(parent, exception));
 
                     Assert.True(detailsShown);
                     Assert.True(linkUnderlined);
                     Assert.Equal(Color.Blue, linkColor);
                     Assert.False(plainTextUnderlined);
+                    Assert.False(punctuationUnderlined);
                     LogMessage logged = log.Messages.Single();
                     Assert.Equal(LogLevel.DsetaError, logged.Level);
                     Assert.StartsWith(exception.Message + "System.ApplicationException", logged.Message);
