@@ -301,9 +301,9 @@ namespace Norrizo.Tools.Gui
             // Keeps a 5 pixel gap above the selection, matching the 5 pixels added to the visible
             // top.
             top -= 5;
-            int intContentTop = this.PointToScreen(new System.Drawing.Point(0, this.Top)).Y + 5;
+            int intContentTop = this.PointToScreen(new System.Drawing.Point(0, 0)).Y + 5;
             // The visible bottom leaves room for the track bar strip height.
-            int intContentBottom = this.PointToScreen(new System.Drawing.Point(0, this.Bottom)).Y - cstTrackBarDisplayedHeight;
+            int intContentBottom = this.PointToScreen(new System.Drawing.Point(0, this.Height)).Y - cstTrackBarDisplayedHeight;
             int intSelectionHeight = bottom - top;
             int intMaxHeight = intContentBottom - intContentTop;
             if (top < intContentTop)
@@ -380,9 +380,8 @@ namespace Norrizo.Tools.Gui
             {
                 scrollBar.Minimum = 0;
                 scrollBar.Maximum = computeScrollBarMaximum();
-                // The page size is this control's Bottom, so the thumb size is relative to the
-                // control's position in its parent as well as its height.
-                scrollBar.LargeChange = Bottom;
+                // The page size is this control's height.
+                scrollBar.LargeChange = Height;
                 // One step is about a tenth of a page, at least 1; for LargeChange 185 it is 1 +
                 // 18 = 19.
                 scrollBar.SmallChange = 1 + scrollBar.LargeChange / cstTrackBarDisplayedHeight;
@@ -399,10 +398,10 @@ namespace Norrizo.Tools.Gui
             int intMax = computeScrollBarMaximum();
             // Content ending above the visible bottom leaves empty space; it is moved up so its
             // end lines up with the bottom.
-            bool bolMustScrollBackToDisplayButtons = contentPanel.Bottom < Bottom;
+            bool bolMustScrollBackToDisplayButtons = contentPanel.Bottom < Height;
             if (bolMustScrollBackToDisplayButtons)
             {
-                contentPanel.Location = new System.Drawing.Point(contentPanel.Left, Bottom - intMax);
+                contentPanel.Location = new System.Drawing.Point(contentPanel.Left, Height - intMax);
             }
             scrollBar.Show();
             RefreshScrollBarProperties();

@@ -132,7 +132,8 @@ namespace GarlaLin.Tests.Gui
                 using (Form form = GuiThread.ShownForm())
                 {
                     ScrollablePanel panel = new ScrollablePanel();
-                    panel.Bounds = new Rectangle(0, 0, 200, 100);
+                    // Away from the top of its parent: its own position counts nowhere.
+                    panel.Bounds = new Rectangle(0, 150, 200, 100);
                     form.Controls.Add(panel);
                     Panel content = new Panel();
                     content.Height = 500;
@@ -142,11 +143,11 @@ namespace GarlaLin.Tests.Gui
                     Assert.True(panel.ScrollBarVisible);
                     Assert.True(content.Width < 200 - SystemInformation.VerticalScrollBarWidth + 1);
 
-                    int top = content.PointToScreen(new Point(0, 450)).Y;
+                    int top = content.PointToScreen(new Point(0, 480)).Y;
                     panel.ScrollTo(top, top + 20);
                     Assert.True(content.Top < 0);
                     Rectangle view = panel.RectangleToScreen(panel.ClientRectangle);
-                    int scrolledTop = content.PointToScreen(new Point(0, 450)).Y;
+                    int scrolledTop = content.PointToScreen(new Point(0, 480)).Y;
                     Assert.InRange(scrolledTop, view.Top, view.Bottom - 20);
 
                     panel.Scrollable = false;
