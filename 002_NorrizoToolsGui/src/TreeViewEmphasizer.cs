@@ -118,8 +118,8 @@ namespace Norrizo.Tools.Gui
             }
             catch(Exception ex)
             {
-                // Any failure, including a node with no NodeFont or an item missing from filters,
-                // is logged here and never escapes into the click event.
+                // Any failure, such as an item missing from filters, is logged here and never
+                // escapes into the click event.
                 Log.CodeError(ex);
             }
         }
@@ -226,9 +226,10 @@ namespace Norrizo.Tools.Gui
         private void boldTreeNode(TreeNode treeNode, FilterEmphasizedNodesMethod filterMethod)
         {
             bool doesMeetsCondition = filterMethod(treeNode);
+            // A node without a font of its own takes the tree's.
+            if (treeNode.NodeFont == null) { treeNode.NodeFont = treeView.Font; }
 
             // The font is only replaced when the node's state differs from the filter result.
-            // Every node must already have a NodeFont, or reading Bold throws.
             if(doesMeetsCondition != treeNode.NodeFont.Bold)
             {
                 FontStyle fontStyle;
@@ -249,6 +250,7 @@ namespace Norrizo.Tools.Gui
         private void italicTreeNode(TreeNode treeNode, FilterEmphasizedNodesMethod filterMethod)
         {
             bool doesMeetsCondition = filterMethod(treeNode);
+            if (treeNode.NodeFont == null) { treeNode.NodeFont = treeView.Font; }
 
             if(doesMeetsCondition != treeNode.NodeFont.Italic)
             {
@@ -313,7 +315,7 @@ namespace Norrizo.Tools.Gui
 
         private void resetBoldStylesOnTreeNodes(TreeNode treeNode)
         {
-            if (treeNode.NodeFont.Bold)
+            if (treeNode.NodeFont != null && treeNode.NodeFont.Bold)
             {
                 treeNode.NodeFont = FontManager.GetFont(treeNode.NodeFont, FontStyle.Regular);
             }
@@ -343,7 +345,7 @@ namespace Norrizo.Tools.Gui
 
         private void resetItalicStylesOnTreeNodes(TreeNode treeNode)
         {
-            if (treeNode.NodeFont.Italic)
+            if (treeNode.NodeFont != null && treeNode.NodeFont.Italic)
             {
                 treeNode.NodeFont = FontManager.GetFont(treeNode.NodeFont, FontStyle.Regular);
             }

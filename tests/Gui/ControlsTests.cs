@@ -201,8 +201,8 @@ namespace GarlaLin.Tests.Gui
                 using (ContextMenuStrip menu = new ContextMenuStrip())
                 {
                     foreach (string text in new[] { "apple", "banana", "cherry" })
-                        tree.Nodes.Add(text).NodeFont = tree.Font;
-                    tree.Nodes[0].Nodes.Add("berry").NodeFont = tree.Font;
+                        tree.Nodes.Add(text);
+                    tree.Nodes[0].Nodes.Add("berry");
                     ToolStripItem hasA = menu.Items.Add("a"), startsWithB = menu.Items.Add("b"), endsWithY = menu.Items.Add("y");
                     var filters = new Dictionary<ToolStripItem, TreeViewEmphasizer.FilterEmphasizedNodesMethod>
                     {
