@@ -129,10 +129,11 @@ namespace Norrizo.Tools.Gui
         {
             get
             {
-                // Test if there is an opened mdal window
-                foreach (Form subform in parentForm.OwnedForms)
+                // Test if there is an opened mdal window. Mono's ShowDialog(owner) sets the
+                // window's Owner but leaves it out of the owner's OwnedForms.
+                foreach (Form subform in Application.OpenForms)
                 {                    
-                    if (subform.Modal && subform.Visible && !subform.IsDisposed)
+                    if (subform.Owner == parentForm && subform.Modal && subform.Visible && !subform.IsDisposed)
                     {
                         return false;
                     }

@@ -109,7 +109,6 @@ namespace GarlaLin.Tests.Gui
 
                     using (Form modal = new Form())
                     {
-                        modal.Owner = parent;
                         GuiThread.When(() => modal.Visible, () =>
                         {
                             queue.Execute(label, action);
