@@ -6,8 +6,8 @@ namespace Norrizo.Tools.Common
 {
     /// <summary>
     /// Reads the directory of a .ico file that may hold several images, and builds a one-image
-    /// Icon of any entry. The header is not checked: a file that is no icon (a .png) runs out of
-    /// bytes while its entries are read and throws EndOfStreamException.
+    /// Icon of any entry. A file that is no icon (a .png) fails the header check and, like a file
+    /// cut short, throws EndOfStreamException.
     /// </summary>
     public class MultiIcon
     {
@@ -32,8 +32,9 @@ namespace Norrizo.Tools.Common
         {
             data = new BinaryReader(stream).ReadBytes((int)(stream.Length - stream.Position));
             BinaryReader reader = new BinaryReader(new MemoryStream(data));
-            reader.ReadUInt16(); // reserved
-            reader.ReadUInt16(); // type, 1 for icons
+            // reserved, 0, then type, 1 for icons
+            if (reader.ReadUInt16() != 0 || reader.ReadUInt16() != 1)
+                throw new EndOfStreamException();
             int count = reader.ReadUInt16();
             for (int i = 0; i < count; i++)
             {

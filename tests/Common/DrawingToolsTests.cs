@@ -84,6 +84,17 @@ namespace GarlaLin.Tests.Common
             Assert.Equal(16, DrawingTools.ByteArrayToIcon(new byte[] { 0, 0, 1, 0, 0, 0 }, GuiSize.Large).Width);
             Assert.Null(DrawingTools.ByteArrayToIcon(null, GuiSize.Tiny));
             Assert.Throws<FormatException>(() => DrawingTools.Base64ToIcon("not base64!", GuiSize.Tiny));
+
+            // Bytes that are no icon, such as a PNG of some tens of KB, take the path that tells
+            // the user so.
+            Bitmap noise = new Bitmap(150, 150);
+            Random random = new Random(1);
+            for (int x = 0; x < 150; x++)
+                for (int y = 0; y < 150; y++)
+                    noise.SetPixel(x, y, Color.FromArgb(random.Next()));
+            byte[] png = DrawingTools.ImageToByteArray(noise);
+            Assert.True(png.Length > 40000);
+            Assert.Throws<EndOfStreamException>(() => new MultiIcon(new MemoryStream(png)));
         }
 
         [Fact]
