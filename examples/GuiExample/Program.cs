@@ -27,6 +27,7 @@ namespace GuiExample
         {
             Text = "Norrizo.Tools.Gui example";
             ClientSize = new Size(520, 200);
+            StartPosition = FormStartPosition.CenterScreen;
             statusStrip.Items.Add(status);
             Controls.Add(buttons);
             Controls.Add(statusStrip);
