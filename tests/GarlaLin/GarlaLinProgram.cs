@@ -61,7 +61,7 @@ namespace GarlaLin.Tests.Bridge
             doc.Save(config);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

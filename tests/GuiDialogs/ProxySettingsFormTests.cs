@@ -7,6 +7,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using GarlaLin.Tests.Bridge;
 using GarlaLin.Tests.Common;
 using GarlaLin.Tests.Gui;
 using Norrizo.Tools.Common.LogTools;
@@ -20,15 +21,6 @@ namespace GarlaLin.Tests.GuiDialogs
     [Collection("Log")]
     public class ProxySettingsFormTests
     {
-        static int freePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>
         /// A proxy on 127.0.0.1 that answers every request itself: 407 without credentials.
         /// </summary>
@@ -83,7 +75,7 @@ namespace GarlaLin.Tests.GuiDialogs
         {
             GuiThread.Run(() =>
             {
-                string url = "http://127.0.0.1:" + freePort() + "/check";
+                string url = "http://127.0.0.1:" + GarlaLinProgram.FreePort() + "/check";
                 HttpListener server = new HttpListener();
                 server.Prefixes.Add(url + "/");
                 server.Start();
@@ -102,7 +94,7 @@ namespace GarlaLin.Tests.GuiDialogs
                         LogMessage message = check(form, url);
                         Assert.Equal(LogLevel.AdminInfo, message.Level);
                         Assert.Equal("'" + url + "' proxy setting check is successful.", message.Message);
-                        message = check(form, "http://127.0.0.1:" + freePort() + "/");
+                        message = check(form, "http://127.0.0.1:" + GarlaLinProgram.FreePort() + "/");
                         Assert.Equal(LogLevel.Warning, message.Level);
                         Assert.Contains("proxy setting check raise an error", message.Message);
 

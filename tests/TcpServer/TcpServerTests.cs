@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using GarlaLin.Tests.Bridge;
 using Norrizo.PricingService;
 using Xunit;
@@ -156,18 +154,9 @@ namespace GarlaLin.Tests.TcpServer
     /// </summary>
     sealed class PricingServer : IDisposable
     {
-        public readonly int Port = FreePort(), PushPort = FreePort();
+        public readonly int Port = GarlaLinProgram.FreePort(), PushPort = GarlaLinProgram.FreePort();
         readonly List<string> lines = new List<string>();
         Process process;
-
-        static int FreePort()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         public string[] Parameters
         {
