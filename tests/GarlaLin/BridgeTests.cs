@@ -209,7 +209,7 @@ namespace GarlaLin.Tests.Bridge
                 Assert.Equal("tcp://localhost:" + program.RemotingPort + "/PricingService", window.Text("textBoxRemotingURL"));
                 Assert.Equal("v. " + typeof(BridgeHost).Assembly.GetName().Version, window.Text("lblVersion"));
                 Assert.Equal("0", window.Text("textBoxNbClients"));
-                Assert.Contains(window.Log(), line => line.EndsWith(" Pricing Service Norrizo Started"));
+                Wait.Until(() => window.Log().Any(line => line.EndsWith(" Pricing Service Norrizo Started")));
 
                 program.Remoting().SetConfigurationParameters(new NameValueCollection { { "mode", "DirectCode" } }, "e", "a");
                 Wait.Until(() => window.Log().Any(line => line.EndsWith(" Connecting by Remoting.")));
