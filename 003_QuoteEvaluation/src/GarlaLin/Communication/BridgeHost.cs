@@ -417,7 +417,9 @@ namespace GarlaLin.Communication
 
         /// <summary>
         /// Runs on the task queue. The client may have disconnected between enqueue and execution,
-        /// so the session is looked up again here.
+        /// so the session is looked up again here. Each client's callbacks are made one at a time
+        /// (lock on the client): Mono opens a callback channel on its first call, and a call made
+        /// on another thread while it opens fails.
         /// </summary>
         private void threadComputeDerivative(RequestParameters request, int requestId)
         {
@@ -439,7 +441,8 @@ namespace GarlaLin.Communication
                 {
                     // Errors from the callback itself are swallowed, because the client channel
                     // may already be faulted.
-                    cc.Callback.ComputeDerivativesError("Failed to handle the request : no underlying pricing mechanism has been created.");
+                    lock (cc)
+                        cc.Callback.ComputeDerivativesError("Failed to handle the request : no underlying pricing mechanism has been created.");
                 }
                 catch { }
                 return;
@@ -462,7 +465,8 @@ namespace GarlaLin.Communication
                         throw new NotImplementedException(request.Type.ToString());
                 }
 
-                cc.Callback.ComputeDerivativesResult(answer);
+                lock (cc)
+                    cc.Callback.ComputeDerivativesResult(answer);
                 Log.Info("ComputeDerivative.End " + requestId, "", answer);
             }
             catch (Exception ex)
@@ -470,7 +474,8 @@ namespace GarlaLin.Communication
                 Log.Warning("ComputeDerivative.End " + requestId, ex.ToString());
                 try
                 {
-                    cc.Callback.ComputeDerivativesError(ex.Message);
+                    lock (cc)
+                        cc.Callback.ComputeDerivativesError(ex.Message);
                 }
                 catch { }
             }
@@ -534,7 +539,8 @@ namespace GarlaLin.Communication
                                 if ((cc.Callback as ICommunicationObject).State == CommunicationState.Opened && cc.HasSubscribed)
                                 {
                                     forwardAnswer = "Forward Error to UTS";
-                                    cc.Callback.ComputeDerivativesError(value);
+                                    lock (cc)
+                                        cc.Callback.ComputeDerivativesError(value);
                                 }
                             }
                         }
@@ -546,7 +552,8 @@ namespace GarlaLin.Communication
                                 if ((cc.Callback as ICommunicationObject).State == CommunicationState.Opened && cc.HasSubscribed)
                                 {
                                     forwardAnswer = "Forward MarketDataChange to UTS";
-                                    cc.Callback.MarketDataChange(value);
+                                    lock (cc)
+                                        cc.Callback.MarketDataChange(value);
                                 }
                             }
                         }
@@ -559,7 +566,8 @@ namespace GarlaLin.Communication
                                 if ((cc.Callback as ICommunicationObject).State == CommunicationState.Opened && cc.HasSubscribed)
                                 {
                                     forwardAnswer = "Forward Message to UTS";
-                                    cc.Callback.Message(value);
+                                    lock (cc)
+                                        cc.Callback.Message(value);
                                 }
                             }
                         }
