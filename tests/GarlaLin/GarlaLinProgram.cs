@@ -12,6 +12,7 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
 using System.ServiceModel;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using GarlaLin.Communication;
@@ -305,21 +306,38 @@ namespace GarlaLin.Tests.Bridge
     [CallbackBehavior(ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = false)]
     public sealed class WcfClient : IPricingServiceDuplexCallback, IDisposable
     {
-        readonly DuplexChannelFactory<IPricingServiceDuplex> factory;
+        DuplexChannelFactory<IPricingServiceDuplex> factory;
         IPricingServiceDuplex service;
         readonly BlockingCollection<string> callbacks = new BlockingCollection<string>();
+        readonly int port;
 
         public WcfClient(int port)
         {
-            factory = new DuplexChannelFactory<IPricingServiceDuplex>(new InstanceContext(this), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + port + "/PricingService");
+            this.port = port;
         }
 
         /// <summary>
-        /// The channel, opened on first use.
+        /// The channel, opened on first use. Mono's net.tcp listener can leave a connection it has
+        /// accepted without an answer to its preamble: an open has a bound, past which it is tried
+        /// again on a new connection.
         /// </summary>
         public IPricingServiceDuplex Service
         {
-            get { return service ?? (service = factory.CreateChannel()); }
+            get
+            {
+                for (int attempt = 1; service == null; attempt++)
+                {
+                    factory = new DuplexChannelFactory<IPricingServiceDuplex>(new InstanceContext(this), new NetTcpBinding(SecurityMode.None), "net.tcp://127.0.0.1:" + port + "/PricingService");
+                    IClientChannel channel = (IClientChannel)factory.CreateChannel();
+                    if (Task.Run(() => channel.Open()).Wait(5000))
+                        service = (IPricingServiceDuplex)channel;
+                    else if (attempt == 3)
+                        throw new TimeoutException();
+                    else
+                        factory.Abort();
+                }
+                return service;
+            }
         }
 
         public void Configure(params string[] parameters)
@@ -347,7 +365,8 @@ namespace GarlaLin.Tests.Bridge
 
         public void Dispose()
         {
-            factory.Abort();
+            if (factory != null)
+                factory.Abort();
         }
     }
 }
