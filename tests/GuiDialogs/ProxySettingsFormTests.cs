@@ -22,7 +22,9 @@ namespace GarlaLin.Tests.GuiDialogs
     public class ProxySettingsFormTests
     {
         /// <summary>
-        /// A proxy on 127.0.0.1 that answers every request itself: 407 without credentials.
+        /// A proxy on 127.0.0.1 that answers every request itself: 407 without credentials. It
+        /// closes each connection, and says so in Proxy-Connection too: that is the header Mono's
+        /// client reads from a proxy, and without it it sends the next request on the closed one.
         /// </summary>
         static void serveProxy(TcpListener proxy, List<string> requests)
         {
@@ -39,8 +41,8 @@ namespace GarlaLin.Tests.GuiDialogs
                     lock (requests)
                         requests.Add(request);
                     byte[] answer = Encoding.ASCII.GetBytes(request.Contains(":pwd")
-                        ? "HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok"
-                        : "HTTP/1.1 407 Proxy Authentication Required\r\nProxy-Authenticate: Basic realm=\"test\"\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        ? "HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\nProxy-Connection: close\r\n\r\nok"
+                        : "HTTP/1.1 407 Proxy Authentication Required\r\nProxy-Authenticate: Basic realm=\"test\"\r\nContent-Length: 0\r\nConnection: close\r\nProxy-Connection: close\r\n\r\n");
                     stream.Write(answer, 0, answer.Length);
                 }
             }
