@@ -61,8 +61,8 @@ namespace Norrizo.Tools.Common
                 {
                     // The image is copied into a new Bitmap and saved as PNG, so the bytes are
                     // always PNG whatever the source format was.
-                    Bitmap bmp = new Bitmap(image); ;
-                    bmp.Save(ms, ImageFormat.Png);
+                    using (Bitmap bmp = new Bitmap(image))
+                        bmp.Save(ms, ImageFormat.Png);
                 }
                 catch
                 {
@@ -117,17 +117,16 @@ namespace Norrizo.Tools.Common
         }
 
         /// <summary>
-        /// A null array gives null. Otherwise the image is decoded with Image.FromStream.
+        /// A null array gives null. Otherwise the image is decoded with Image.FromStream; the stream
+        /// is left open, as the image reads it for as long as it lives.
         /// </summary>
         public static Image ByteArrayToImage(byte[] array)
         {
             if (array == null)
                 return null;
 
-            using (MemoryStream ms = new MemoryStream(array))
-            {
-                return Image.FromStream(ms);
-            }
+            MemoryStream ms = new MemoryStream(array);
+            return Image.FromStream(ms);
         }
 
         /// <summary>
@@ -398,13 +397,14 @@ namespace Norrizo.Tools.Common
         public static Rectangle GetScreenBounds(Control control)
         {
             // Bounds are in the parent's client coordinates, so the parent does the conversion.
+            // Without a parent they are already screen coordinates.
             if (control.Parent != null)
             {
                 return control.Parent.RectangleToScreen(control.Bounds);
             }
             else
             {
-                return control.RectangleToScreen(control.Bounds);
+                return control.Bounds;
             }
         }
 

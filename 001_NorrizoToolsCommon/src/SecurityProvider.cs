@@ -169,30 +169,36 @@ namespace Norrizo.Tools.Common
             rsaParameters.Modulus = modulus;
             rsaParameters.Exponent = exponent;
 
-            RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider();
-            rsaProvider.ImportParameters(rsaParameters);
-            RSAPKCS1KeyExchangeFormatter rsaFormatter;
-            rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
-            return rsaFormatter.CreateKeyExchange(data);
+            using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
+            {
+                rsaProvider.ImportParameters(rsaParameters);
+                RSAPKCS1KeyExchangeFormatter rsaFormatter;
+                rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
+                return rsaFormatter.CreateKeyExchange(data);
+            }
 
         }
 
         public static byte[] EncryptWithRSAPublicKey(byte[] data, string rsaKeyXml)
         {
-            RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider();
-            rsaProvider.FromXmlString(rsaKeyXml);
-            RSAPKCS1KeyExchangeFormatter rsaFormatter;
-            rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
-            return rsaFormatter.CreateKeyExchange(data);
+            using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
+            {
+                rsaProvider.FromXmlString(rsaKeyXml);
+                RSAPKCS1KeyExchangeFormatter rsaFormatter;
+                rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
+                return rsaFormatter.CreateKeyExchange(data);
+            }
         }
 
         public static byte[] DecryptWithRSAPrivateKey(byte[] data, string rsaKeyXml)
         {
-            RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider();
-            rsaProvider.FromXmlString(rsaKeyXml);
-            RSAPKCS1KeyExchangeDeformatter rsaDeformatter;
-            rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
-            return rsaDeformatter.DecryptKeyExchange(data);
+            using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
+            {
+                rsaProvider.FromXmlString(rsaKeyXml);
+                RSAPKCS1KeyExchangeDeformatter rsaDeformatter;
+                rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
+                return rsaDeformatter.DecryptKeyExchange(data);
+            }
         }
 
         /// <summary>

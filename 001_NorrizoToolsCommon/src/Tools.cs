@@ -25,7 +25,7 @@ namespace Norrizo.Tools.Common
             if (new List<string>(args).Contains("+" + shortCut))
                 return true;
             Console.WriteLine(question + "\t    Enter Yes or No...");
-            return (Console.ReadLine().ToUpper().StartsWith("Y"));
+            return ((Console.ReadLine() ?? "").ToUpper().StartsWith("Y"));
         }
 
         /// <summary>
@@ -91,13 +91,13 @@ namespace Norrizo.Tools.Common
         /// <returns></returns>
         public static string[] FindListOfNearestWords(string wordRecognise, List<string> listString, int MaxWordReturned)
         {
-            // -1 means no limit, so every word is a candidate.
-            if (MaxWordReturned == -1)
-                MaxWordReturned = listString.Count;
-
             // Management of little string list
             if (listString.Count <= MaxWordReturned)
                 return listString.ToArray();
+
+            // -1 means no limit, so every word is a candidate.
+            if (MaxWordReturned == -1)
+                MaxWordReturned = listString.Count;
 
             // Calcul all values
             double[] alignementValue = new double[listString.Count];
@@ -267,6 +267,9 @@ namespace Norrizo.Tools.Common
                 indexBegin = indexEnd;
                 indexEnd++;
             }
+            // A last part of one character, such as the "A" of "GetA", ends the word.
+            if (indexBegin < word.Length)
+                listWords.Add(word.Substring(indexBegin));
 
             return listWords;
         }

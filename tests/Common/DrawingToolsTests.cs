@@ -109,6 +109,8 @@ namespace GarlaLin.Tests.Common
                 DrawingTools.CenterForm(child, parent);
                 Assert.Equal(FormStartPosition.Manual, child.StartPosition);
                 Assert.Equal(new Point(400, 350), child.Location);
+                // A form has no parent: its bounds are already on the screen.
+                Assert.Equal(parent.Bounds, DrawingTools.GetScreenBounds(parent));
                 DrawingTools.CenterForm(child, null);
                 Assert.Equal(FormStartPosition.CenterScreen, child.StartPosition);
 

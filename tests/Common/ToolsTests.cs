@@ -63,7 +63,8 @@ namespace GarlaLin.Tests.Common
             Assert.Equal(22.0 / 3, Tools.SocreComparisonSeverableString("MyName", "myname"), 9);
             Assert.Equal(new[] { "Name", "Nome" }, Tools.FindListOfNearestWords("Name", new List<string> { "Other", "Nome", "Completely", "Name" }, 2));
             Assert.Empty(Tools.FindListOfNearestWords("Xy", new List<string> { "Completely", "Different", "Words" }, 1));
-            Assert.Equal(new[] { "b", "a" }, Tools.FindListOfNearestWords("Name", new List<string> { "b", "a" }));
+            // Without a limit the words are still scored, sorted and cut at the largest gap.
+            Assert.Equal(new[] { "Name", "Nome", "Other" }, Tools.FindListOfNearestWords("Name", new List<string> { "Other", "Nome", "Completely", "Name" }));
         }
 
         [Fact]
