@@ -49,10 +49,12 @@ namespace Norrizo.Tools.Common {
 			XmlSchemaInference inference = new XmlSchemaInference();
 			XmlSchemaSet sc = new XmlSchemaSet();
 			// Call the InferSchema method to infer an XML Schema.
-			sc = inference.InferSchema(new XmlTextReader(sourceXmlDocumentPath));
+			using(XmlTextReader reader = new XmlTextReader(sourceXmlDocumentPath))
+				sc = inference.InferSchema(reader);
 
 			// Write out the inferred schemas with an XmlWriter.
-			using(XmlWriter writer = XmlWriter.Create(new StreamWriter(targetXsdOutputPath))) {
+			using(StreamWriter output = new StreamWriter(targetXsdOutputPath))
+			using(XmlWriter writer = XmlWriter.Create(output)) {
 				foreach(XmlSchema s in sc.Schemas()) {
 					s.Write(writer);
 				}
@@ -169,7 +171,7 @@ namespace Norrizo.Tools.Common {
 		private Word.Document openDocument(string templateFullFileName) {
 			// Reference to the document that will be populated
 
-			Word.Document document = new Word.DocumentClass();
+			Word.Document document = null;
 			// Set various parameters when openning the document
 			object fileName = templateFullFileName;
 
@@ -329,8 +331,8 @@ namespace Norrizo.Tools.Common {
 				foreach(Word.XMLNode tmpNode in tmpTable.Range.XMLNodes) {
 					// Every tag in the table with the source element's name takes the next source
 					// child in order; the loop stops after the last child so extra tags are not
-					// indexed out of range.
-					if(tmpNode.BaseName == sourceNode.Name) {
+					// indexed out of range, and a source element with no child fills no tag.
+					if(tmpNode.BaseName == sourceNode.Name && sourceNode.HasChildNodes) {
 						foreach(Word.XMLNode tmpChild in tmpNode.ChildNodes) {
 							foreach(XmlNode tmp in sourceNode.ChildNodes[nodeIndex].ChildNodes) {
 								if(tmp.Name == tmpChild.BaseName) {

@@ -24,53 +24,56 @@ namespace Norrizo.Tools.Common
             // doing anything.
             if (zipFileName.EndsWith(".zip"))
             {
-                Stream sourceStream = File.OpenRead(zipFileName);
-                ZipInputStream unZipper = new ZipInputStream(sourceStream);
-
-                ZipEntry anEntry;
-                while ((anEntry = unZipper.GetNextEntry()) != null)
+                using (Stream sourceStream = File.OpenRead(zipFileName))
+                using (ZipInputStream unZipper = new ZipInputStream(sourceStream))
                 {
-                    if (anEntry.IsDirectory)
-                        Directory.CreateDirectory(getEntryPath(directoryDestination, anEntry.Name));
-                    else
+                    ZipEntry anEntry;
+                    while ((anEntry = unZipper.GetNextEntry()) != null)
                     {
-                        int length = 0;
-                        byte[] data = new byte[2048];
-                        // getEntryPath throws for entries that resolve outside the destination.
-                        string filePath = getEntryPath(directoryDestination, anEntry.Name);
-                        string directory = Path.GetDirectoryName(filePath);
-                        // Parent folders are created here because an archive may contain file
-                        // entries without matching directory entries.
-                        if (!Directory.Exists(directory)) Directory.CreateDirectory(directory);
-                        Stream streamWriter = File.OpenWrite(filePath);
-                        int count = 0;
-
-                        while ((length = unZipper.Read(data, 0, data.Length)) > 0)
+                        if (anEntry.IsDirectory)
+                            Directory.CreateDirectory(getEntryPath(directoryDestination, anEntry.Name));
+                        else
                         {
-                            // Progress is the bytes written for the current entry divided by the
-                            // compressed archive length. It restarts at each entry and can exceed
-                            // 1. Reporting is skipped for an empty archive, where the ratio is
-                            // undefined.
-                            if (sourceStream.Length != 0)
+                            int length = 0;
+                            byte[] data = new byte[2048];
+                            // getEntryPath throws for entries that resolve outside the destination.
+                            string filePath = getEntryPath(directoryDestination, anEntry.Name);
+                            string directory = Path.GetDirectoryName(filePath);
+                            // Parent folders are created here because an archive may contain file
+                            // entries without matching directory entries.
+                            if (!Directory.Exists(directory)) Directory.CreateDirectory(directory);
+                            using (Stream streamWriter = File.Create(filePath))
                             {
-                                count += length;
+                                int count = 0;
+
+                                while ((length = unZipper.Read(data, 0, data.Length)) > 0)
+                                {
+                                    // Progress is the bytes written for the current entry divided by the
+                                    // compressed archive length. It restarts at each entry and can exceed
+                                    // 1. Reporting is skipped for an empty archive, where the ratio is
+                                    // undefined.
+                                    if (sourceStream.Length != 0)
+                                    {
+                                        count += length;
+                                        if (progressionArgs != null)
+                                            progressionArgs.ReportProgress((double)count / sourceStream.Length);
+                                    }
+
+                                    streamWriter.Write(data, 0, length);
+                                }
+
+                                // 1 is reported after every file entry, so a multi-file archive reports
+                                // completion several times.
                                 if (progressionArgs != null)
-                                    progressionArgs.ReportProgress((double)count / sourceStream.Length);
+                                    progressionArgs.ReportProgress(1d);
+
+                                streamWriter.Close();
                             }
-
-                            streamWriter.Write(data, 0, length);
                         }
-
-                        // 1 is reported after every file entry, so a multi-file archive reports
-                        // completion several times.
-                        if (progressionArgs != null)
-                            progressionArgs.ReportProgress(1d);
-
-                        streamWriter.Close();
                     }
+                    unZipper.Close();
+                    sourceStream.Close();
                 }
-                unZipper.Close();
-                sourceStream.Close();
             }
         }
 

@@ -120,43 +120,45 @@ namespace Norrizo.Tools.Common.LogTools
 			try
 			{
 				//Crée un socket d'écoute
-				System.Net.Sockets.UdpClient udpClient=new System.Net.Sockets.UdpClient(port);
-				// Receive gives up after 1000 ms, so the loop rechecks running about once a second
-				// and Stop takes effect within that time.
-				udpClient.Client.ReceiveTimeout=1000;
-				
-				//Démarre l'écoute des logs
-				while(running)
+				using(System.Net.Sockets.UdpClient udpClient=new System.Net.Sockets.UdpClient(port))
 				{
-					try
+					// Receive gives up after 1000 ms, so the loop rechecks running about once a second
+					// and Stop takes effect within that time.
+					udpClient.Client.ReceiveTimeout=1000;
+				
+					//Démarre l'écoute des logs
+					while(running)
 					{
-						//****** Réception du message sur la socket
-						byte[] received=udpClient.Receive(ref ep);
-						string message=Encoding.ASCII.GetString(received);
-						
-						LogMessage log=Convert(message);
-								
-						Log.Singleton.Write(log);
-					}
-					catch(System.Net.Sockets.SocketException ex)
-					{
-						if(ex.ErrorCode==10060)
+						try
 						{
-							//http://msdn.microsoft.com/library/default.asp?url=/library/en-us/winsock/winsock/windows_sockets_error_codes_2.asp
-							//S'îl n'y a plus de réponse au bout du timeout, le socket jette une exception 10060 que l'on peut ignorer
+							//****** Réception du message sur la socket
+							byte[] received=udpClient.Receive(ref ep);
+							string message=Encoding.ASCII.GetString(received);
+						
+							LogMessage log=Convert(message);
+								
+							Log.Singleton.Write(log);
 						}
-						else
+						catch(System.Net.Sockets.SocketException ex)
+						{
+							if(ex.ErrorCode==10060)
+							{
+								//http://msdn.microsoft.com/library/default.asp?url=/library/en-us/winsock/winsock/windows_sockets_error_codes_2.asp
+								//S'îl n'y a plus de réponse au bout du timeout, le socket jette une exception 10060 que l'on peut ignorer
+							}
+							else
+							{
+								System.Diagnostics.Trace.WriteLine(ex);
+							}
+						}
+						catch(System.Threading.ThreadAbortException)
+						{
+							running=false;
+						}
+						catch(Exception ex)
 						{
 							System.Diagnostics.Trace.WriteLine(ex);
 						}
-					}
-					catch(System.Threading.ThreadAbortException)
-					{
-						running=false;
-					}
-					catch(Exception ex)
-					{
-						System.Diagnostics.Trace.WriteLine(ex);
 					}
 				}
 			}
