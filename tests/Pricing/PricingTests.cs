@@ -142,6 +142,9 @@ namespace GarlaLin.Tests.Pricing
             Assert.Equal(Math.Round(roll, 2), Leg0(reply, "FairValue"));
             Assert.Equal(0.5 - 100 * Math.Log(1 + 5 / DiscountFactor(730) / Forward(730)), Implied(reply, "TI0"), 0.00005);
             Assert.Equal(0.5, Implied(reply, "TI1"), 0.005);
+            // A put and a call of other strikes on one expiry make no synthetic, so no jelly roll.
+            request.Price("SX5E", Cash(4000), Option("P", -2, 365, 4000) + Option("C", 2, 365, 4100) + Option("P", 2, 730, 4100) + Option("C", -2, 730, 4000), 10);
+            Assert.IsType<QuoteEvaluation.QuoteCombinationOptionVanilla>(request.Quote);
         }
 
         [Fact]

@@ -128,7 +128,7 @@ namespace QuoteEvaluation
 				bool foundLegVarianceSwap = false;
 				bool foundLegParameterizedDerivative = false;
 				string classPricerCode_typePricerCode = null;
-				quoteIsEvaluatable = true;
+				quoteIsEvaluatable = legsLength > 0;
 				for ( int legsIndex = 0; legsIndex < legsLength && quoteIsEvaluatable; legsIndex++ )
 				{
 					// Each flag is tested only when first set, so repeated legs of an already-seen
@@ -193,8 +193,7 @@ namespace QuoteEvaluation
 				xmlDocumentQuoteEvaluationReply = XmlToolBox.EvaluationError(infoCannotBeEvaluated);
 				return new QuoteCannotBeEvaluated(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply);
 			}
-			// With an empty Legs list legsLength is 0, which takes the multi-leg path with the
-			// flag left true, so indexing legs[0] here throws.
+			// An empty Legs list is not evaluatable, so legs[0] exists here.
 			Leg leg0 = legs[0];
 			if ( legsLength == 1 )
 			{
@@ -408,7 +407,7 @@ namespace QuoteEvaluation
 
 		/// <summary>
 		/// A jelly roll is two synthetics on two expiries: per expiry one put and one call with
-		/// opposite multipliers, and each synthetic's put and call legs opposite across the two
+		/// opposite multipliers and one strike, and each synthetic's put and call legs opposite across the two
 		/// expiries. At most two distinct strikes are allowed.
 		/// </summary>
 		internal static bool IsEuropeanJellyRoll (
@@ -469,6 +468,10 @@ namespace QuoteEvaluation
 				((LegOptionVanilla) (callsOrPutByExpiryDate.GetByIndex(0))).Multiplier / ((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(1)).Multiplier == -1d
 				&&
 				((LegOptionVanilla) callsOrPutByExpiryDate[expiryDates[0]]).Multiplier / ((LegOptionVanilla) putsOrCallByExpiryDate[expiryDates[0]]).Multiplier == -1d
+				&&
+				((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(0)).Strike == ((LegOptionVanilla) putsOrCallByExpiryDate.GetByIndex(0)).Strike
+				&&
+				((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(1)).Strike == ((LegOptionVanilla) putsOrCallByExpiryDate.GetByIndex(1)).Strike
 				)
 			{
 				// Expiries are ordered so that index 1 is always the nearer synthetic.
