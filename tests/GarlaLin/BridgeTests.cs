@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Runtime.Remoting;
+using System.Threading;
 using System.Threading.Tasks;
 using GarlaLin.Communication;
 using Norrizo.PricingService;
+using Norrizo.Tools.Common;
+using Norrizo.Tools.Common.LogTools;
 using Xunit;
 
 namespace GarlaLin.Tests.Bridge
@@ -196,6 +200,28 @@ namespace GarlaLin.Tests.Bridge
                 Assert.Contains("could not load any Excel spreadsheet", client.Next());
                 Assert.Contains("[TaskQueue.workerThread] WARN", program.LogFile());
             }
+        }
+
+        [Fact]
+        public void TaskQueueRunsWhatWasQueuedBeforeDisposeAndLogsAFailingPoolTask()
+        {
+            List<string> logged = new List<string>();
+            WriterHandler log = (source, message) => { lock (logged) logged.Add(message.Message); };
+            Log.Singleton.NewMessage += log;
+            try
+            {
+                TaskQueue queue = new TaskQueue { IsExecutionMonoThreaded = true };
+                int ran = 0;
+                for (int i = 0; i < 3; i++)
+                    queue.AddTask(() => Interlocked.Increment(ref ran));
+                queue.Dispose();
+                Wait.Until(() => ran == 3);
+
+                queue.IsExecutionMonoThreaded = false;
+                queue.AddTask(() => { throw new InvalidOperationException("Pool task failed."); });
+                Wait.Until(() => { lock (logged) return logged.Contains("Pool task failed."); });
+            }
+            finally { Log.Singleton.NewMessage -= log; }
         }
 
         [Fact]

@@ -3,6 +3,11 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using GarlaLin.Tests.Bridge;
 using Norrizo.PricingService;
 using Xunit;
@@ -34,6 +39,20 @@ namespace GarlaLin.Tests.TcpServer
             return window;
         }
 
+        /// <summary>
+        /// Sends the text framed as the pricer does, the header's first byte apart from the rest,
+        /// then reads until the bridge closes the connection.
+        /// </summary>
+        static void SendSplit(Socket socket, string text)
+        {
+            byte[] body = Encoding.ASCII.GetBytes(text);
+            socket.Send(new[] { (byte)body.Length });
+            Thread.Sleep(200);
+            socket.Send(new byte[3]);
+            socket.Send(body);
+            while (socket.Receive(new byte[256]) > 0) { }
+        }
+
         [Fact]
         public void InitShowsTheServerOrReportsWhyItCannotReachIt()
         {
@@ -63,7 +82,7 @@ namespace GarlaLin.Tests.TcpServer
             using (WcfClient client = program.Wcf())
             {
                 server.Start();
-                Configured(program.StartWindow(), client, server);
+                WindowProbe window = Configured(program.StartWindow(), client, server);
                 client.Service.ComputeDerivatives(Request);
                 Assert.Contains(Priced, client.Next());
                 client.Service.ComputeDerivatives("not xml");
@@ -72,6 +91,20 @@ namespace GarlaLin.Tests.TcpServer
                 IPricingService service = program.Remoting();
                 Assert.Contains(Priced, service.ComputeDerivative(Request));
                 Assert.Equal(NotXml, Assert.ThrowsAny<Exception>(() => service.ComputeDerivative("not xml")).Message);
+
+                // A reply and a notification whose headers come in two parts are read whole.
+                TcpListener requests = new TcpListener(IPAddress.Loopback, 0), pushes = new TcpListener(IPAddress.Loopback, 0);
+                requests.Start();
+                pushes.Start();
+                Task.Run(() => { requests.AcceptSocket().Close(); SendSplit(requests.AcceptSocket(), "<XML />"); });
+                Task.Run(() => SendSplit(pushes.AcceptSocket(), "<PricerNotification><CommandId>3</CommandId><Value>Split</Value></PricerNotification>"));
+                NameValueCollection split = new NameValueCollection { { "mode", "TcpServer" }, { "address", "127.0.0.1" },
+                    { "port", ((IPEndPoint)requests.LocalEndpoint).Port.ToString() }, { "portListen", ((IPEndPoint)pushes.LocalEndpoint).Port.ToString() } };
+                service.SetConfigurationParameters(split, "e", "a");
+                Assert.Equal("<XML />", service.ComputeDerivative(Request));
+                Wait.Until(() => window.Text("tbxPricerMessage") == "Split");
+                requests.Stop();
+                pushes.Stop();
             }
         }
 

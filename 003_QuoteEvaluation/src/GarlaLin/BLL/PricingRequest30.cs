@@ -105,9 +105,8 @@ namespace GarlaLin.BLL
                 foreach (XElement node in stockNode.Elements("Stock"))
                 {
                     PricingUnderlying pricingUnderlying = new PricingUnderlying();
-                    // Parsed stocks are not added to the stocks list, so they never reach the
-                    // response.
                     pricingUnderlying.Parse(PricingUnderlying.UnderlyingType.Stock, node);
+                    stocks.Add(pricingUnderlying);
                 }
             }
         }
@@ -118,8 +117,7 @@ namespace GarlaLin.BLL
         }
 
         /// <summary>
-        /// Builds only the root element; the QuoteId elements made below are passed to each quote
-        /// and never attached to xmlResponse.
+        /// Builds the root element and appends one QuoteId element per quote, filled by the quote.
         /// </summary>
         internal void GenerateXmlResponse(out XmlDocument xmlResponse)
         {
@@ -140,6 +138,7 @@ namespace GarlaLin.BLL
                                                             , new XElement("LegItems")
                                             );
                             quote.generateOutputXML(nnn);
+                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(nnn.CreateReader()));
                         }
                     }
                 }
@@ -159,6 +158,7 @@ namespace GarlaLin.BLL
                                                             , new XElement("LegItems")
                                 );
                             quote.generateOutputXML(nnn);
+                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(nnn.CreateReader()));
                         }
                     }
                 }

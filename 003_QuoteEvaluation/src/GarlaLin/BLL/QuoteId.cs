@@ -80,9 +80,7 @@ namespace GarlaLin.BLL
             XElement ris = quoteIdNode.Element("ReferenceItems");
             foreach (KeyValuePair<string, string> refItems in responseReferenceItems)
             {
-                // Each reference item is written as a child element also named ReferenceItems,
-                // nested inside the ReferenceItems container.
-                XElement ri = new XElement("ReferenceItems", new XAttribute("Name", refItems.Key), new XAttribute("Value", refItems.Value));
+                XElement ri = new XElement("ReferenceItem", new XAttribute("Name", refItems.Key), new XAttribute("Value", refItems.Value));
                 ris.Add(ri);
             }
             // Legs

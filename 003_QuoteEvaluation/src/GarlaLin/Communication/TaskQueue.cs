@@ -71,8 +71,8 @@ namespace GarlaLin.Communication
             }
             else
             {
-                // Pool tasks have no catch here, unlike the worker loop.
-                ThreadPool.QueueUserWorkItem((o) => methodHandler());
+                // A failing pool task is logged, as in the worker loop.
+                ThreadPool.QueueUserWorkItem((o) => { try { methodHandler(); } catch (Exception e) { Log.Error(e); } });
             }
         }
 
@@ -90,8 +90,11 @@ namespace GarlaLin.Communication
 
         private void workerThreadStart()
         {
-            while (!isDisposed)
+            // The flag is read before each drain, so the tasks queued before Dispose still run.
+            bool disposed = false;
+            while (!disposed)
             {
+                disposed = isDisposed;
                 Action methodHandler;
                 while ((methodHandler= pop()) != null)
                 {

@@ -64,7 +64,8 @@ namespace GarlaLin.Communication
             }
             this.serverIpAddressString = serverAddresse;
 
-            IPAddress[] foundHostEntries = Dns.GetHostAddresses(serverAddresse);
+            // Only IPv4 addresses are kept, as the sockets are IPv4 ones.
+            IPAddress[] foundHostEntries = Array.FindAll(Dns.GetHostAddresses(serverAddresse), address => address.AddressFamily == AddressFamily.InterNetwork);
             if (foundHostEntries.Length != 0)
             {
                 // The first resolved address is used even if the name resolves to several.
@@ -281,9 +282,9 @@ namespace GarlaLin.Communication
                 }
 
 
-                // This Receive may return fewer than 4 bytes; the size is then computed from a
-                // partly filled header.
-                socket.Receive(dataSize);
+                // The header may come in several parts; a pricer that closes before it reads as an
+                // empty reply.
+                dataSize = receiveMessage(socket, 4) ?? dataSize;
 
                 int dataSizeInt = dataSize[0] + (dataSize[1] << 8) + (dataSize[2] << 16) + (dataSize[3] << 24);
                 byte[] buffer2 = receiveMessage(socket, dataSizeInt);
@@ -295,13 +296,13 @@ namespace GarlaLin.Communication
             }
             finally
             {
-                // A socket that lost its connection is not closed here.
+                // A socket that lost its connection is closed without a shutdown.
                 if (socket.Connected)
                 {
                     //normal close
                     socket.Shutdown(SocketShutdown.Both);
-                    socket.Close();
                 }
+                socket.Close();
             }
         }
 
@@ -476,7 +477,12 @@ namespace GarlaLin.Communication
                         AsyncResult.AsyncWaitHandle.WaitOne();
                         AsyncResult.AsyncWaitHandle.Close();
 
-                        bool closed = socket.EndReceive(AsyncResult) == 0;
+                        // A header that comes in several parts is read to its end.
+                        int received = socket.EndReceive(AsyncResult);
+                        byte[] rest = received > 0 && received < 4 ? receiveMessage(socket, 4 - received) : new byte[0];
+                        bool closed = received == 0 || rest == null;
+                        if (!closed)
+                            rest.CopyTo(dataSize, received);
 
                         // BitConverter uses machine byte order, which matches the little-endian
                         // request framing on x86/x64.
@@ -532,9 +538,10 @@ namespace GarlaLin.Communication
                 }
                 finally
                 {
-                    if (socket != null && socket.Connected)
+                    if (socket != null)
                     {
-                        socket.Shutdown(SocketShutdown.Both);
+                        if (socket.Connected)
+                            socket.Shutdown(SocketShutdown.Both);
                         socket.Close();
                         socket = null;
                     }
