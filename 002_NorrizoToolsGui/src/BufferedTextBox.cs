@@ -237,10 +237,17 @@ namespace Norrizo.Tools.Gui
             if (active && (BufferedText == null))
             {
                 isEmtpy = true;
+                // Set before Text, so the hint does not start the buffer timer.
+                showMessageIfEmpty = true;
                 Text = message;
             }
             else
             {
+                // A hint still shown is removed, so it is not reported as user input.
+                if (isEmtpy)
+                {
+                    Text = "";
+                }
                 isEmtpy = false;
             }
             showMessageIfEmpty = active;
