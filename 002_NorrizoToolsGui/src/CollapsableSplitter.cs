@@ -123,9 +123,10 @@ namespace Norrizo.Tools.Gui
 				else
 					this.Location = new Point(this.splitContainer.Panel2.Width - this.originalWidth, 0);
 
-				// Buttons are laid out right to left starting from x = 43, and disabled buttons
-				// leave no gap. With all three shown, the positions are 43, 23 and 3.
-				int left = 43;
+				// Buttons are laid out right to left starting 23 px from the overlay's right edge,
+				// and disabled buttons leave no gap. With all three shown, the positions are 43, 23
+				// and 3.
+				int left = this.originalWidth - 23;
 
 				if (this.buttonClose.Enabled)
 				{
