@@ -276,7 +276,7 @@ namespace Norrizo.Tools.Gui
 
                 if (measuredWidth > this.Width)
                 {
-                    Point toolTiplocation = this.Location;
+                    Point toolTiplocation = Point.Empty;
                     if (SelectedItem is IComboBoxItem)
                         toolTiplocation.Offset(18, 2);
                     else
@@ -302,7 +302,7 @@ namespace Norrizo.Tools.Gui
             try
             {
                 // Polled every 200 ms; the tooltip stays until the mouse leaves the box.
-                if (!this.RectangleToScreen(this.Bounds).Contains(MousePosition))
+                if (!this.RectangleToScreen(this.ClientRectangle).Contains(MousePosition))
                 {
                     toolTipCleanerTimer.Stop();
                     toolTip.RemoveAll();
