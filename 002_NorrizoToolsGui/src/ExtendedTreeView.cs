@@ -142,8 +142,8 @@ namespace Norrizo.Tools.Gui {
         }
 
         /// <summary>
-        /// While true, updateSelectedNodes returns at once, so the base setter cannot rebuild the
-        /// list that is being replaced.
+        /// While true, updateSelectedNodes returns at once and OnBeforeSelect takes no Ctrl toggle,
+        /// so the base setter cannot rebuild the list that is being replaced.
         /// </summary>
         private bool updatingSelectedNodes = false;
 
@@ -496,7 +496,7 @@ namespace Norrizo.Tools.Gui {
 
                     // The frame is drawn only while the left button is still held and the pointer
                     // is inside the control.
-                    if (this.RectangleToScreen(this.Bounds).Contains(this.PointToScreen(e.Location)) && Control.MouseButtons == MouseButtons.Left) {
+                    if (this.RectangleToScreen(this.ClientRectangle).Contains(this.PointToScreen(e.Location)) && Control.MouseButtons == MouseButtons.Left) {
                         createNewLines(e.Location);
                     }
                 }
@@ -613,7 +613,7 @@ namespace Norrizo.Tools.Gui {
                     return;
                 }
 
-                if (Control.ModifierKeys == Keys.Control && selectedNodes.Contains(e.Node)) {
+                if (Control.ModifierKeys == Keys.Control && !updatingSelectedNodes && selectedNodes.Contains(e.Node)) {
                     e.Cancel = true;
                     selectedNodes.Remove(e.Node);
                     if (base.SelectedNode == e.Node) {
@@ -715,6 +715,8 @@ namespace Norrizo.Tools.Gui {
                     hideSeparator();
                 } else if (mouseMoveMode == MouseMoveMode.MultiSelection) {
                     removeOldLines();
+                    ptLast.X = -1;
+                    ptLast.Y = -1;
                 }
                 this.Cursor = Cursors.Default;
                 mouseMoveMode = MouseMoveMode.None;
@@ -784,8 +786,8 @@ namespace Norrizo.Tools.Gui {
             p1.Offset(0, -1);
             p2.Offset(0, -1);
             ControlPaint.DrawReversibleLine(p1, p2, Color.Black);
-            p1.Offset(0, 1);
-            p2.Offset(0, 1);
+            p1.Offset(0, 2);
+            p2.Offset(0, 2);
             ControlPaint.DrawReversibleLine(p1, p2, Color.Black);
         }
         #endregion
