@@ -62,10 +62,11 @@ namespace Norrizo.Tools.Gui
 
 			if (this.tabControl.SelectedTab != null)
 			{
-				// Every control on the selected page is cast to GridPanelRow, so any other control
-				// type placed there throws InvalidCastException.
+				// Only the GridPanelRow controls on the selected page are initialized; other
+				// controls, such as a ScrollablePanel, are skipped.
 				foreach (Control control in this.tabControl.SelectedTab.Controls)
-					((GridPanelRow)control).EndInit();
+					if (control is GridPanelRow)
+						((GridPanelRow)control).EndInit();
 			}
 
 			// we manage rows
@@ -325,8 +326,12 @@ namespace Norrizo.Tools.Gui
 				imageIndex++;
 			}
 
-			// The replacement ImageList is created here and never disposed by this panel.
+			// The list made by an earlier call is disposed once replaced; the shared list set by
+			// initTabControl is kept.
+			ImageList previousImageList = this.tabControl.ImageList;
 			this.tabControl.ImageList = imageList;
+			if (previousImageList != null && previousImageList != ImagesRessourcesManager.ImageListForExtendedGroupBox)
+				previousImageList.Dispose();
 
 			imageIndex = 0;
 			foreach (TabPage tabpage in tabsWithImage)
