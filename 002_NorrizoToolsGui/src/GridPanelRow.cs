@@ -276,7 +276,7 @@ namespace Norrizo.Tools.Gui
 						control2.Width = width;
 					}
 
-					control1.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+					control1.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 					int position = control2.Width + control2.Margin.Horizontal + control1.Margin.Left;
 					control1.Location = new Point(position, control1.Margin.Top);
 
