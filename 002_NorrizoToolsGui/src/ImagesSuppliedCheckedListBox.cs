@@ -92,14 +92,15 @@ namespace Norrizo.Tools.Gui
 				}
 
 				//handle other items
-				Size imageSize = imageList.ImageSize;
+				Size imageSize = (imageList != null) ? imageList.ImageSize : Size.Empty;
 				// Items that are not ImageSuppliedListBoxItem fall through to plain ToString text.
 				try
 				{
 					ImageSuppliedListBoxItem item = ((ImageSuppliedListBoxItem)Items[e.Index]);
 					Font font = getHighlightedFont(e.Font, item);
-					// An ImageIndex of -1 means no image, so text starts at the content edge.
-					if (item.ImageIndex != -1)
+					// An ImageIndex of -1, or no ImageList, means no image, so text starts at the
+					// content edge.
+					if (imageList != null && item.ImageIndex != -1)
 					{
 						imageList.Draw(e.Graphics, rb.Left, rb.Top, item.ImageIndex);
 						e.Graphics.DrawString(item.Text, font, BrushManager.GetBrush(e.ForeColor), rb.Left + imageSize.Width, rb.Top);
