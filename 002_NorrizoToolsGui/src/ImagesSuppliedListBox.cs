@@ -79,7 +79,7 @@ namespace Norrizo.Tools.Gui
                 // Index -1 is drawn for an empty list, showing the control's own Text.
                 if (e.Index < 0)
                 {
-                    e.Graphics.DrawString(Text, e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                    e.Graphics.DrawString(Text, e.Font, BrushManager.GetBrush(e.ForeColor), bounds.Left, bounds.Top);
                 }
                 else
                 {
@@ -102,17 +102,17 @@ namespace Norrizo.Tools.Gui
                         if (intImageIndex != -1)
                         {
                             imageList.Draw(e.Graphics, bounds.Left, bounds.Top, intImageIndex);
-                            e.Graphics.DrawString(text, e.Font, new SolidBrush(e.ForeColor), bounds.Left + imageSize.Width, bounds.Top);
+                            e.Graphics.DrawString(text, e.Font, BrushManager.GetBrush(e.ForeColor), bounds.Left + imageSize.Width, bounds.Top);
                         }
                         else
                         {
-                            e.Graphics.DrawString(text, e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                            e.Graphics.DrawString(text, e.Font, BrushManager.GetBrush(e.ForeColor), bounds.Left, bounds.Top);
                         }
                     }
                     catch
                     {
                         // If an exception occurs, ie. item is not "ImageSuppliedListBoxItem", then draw normally
-                        e.Graphics.DrawString(Items[e.Index] != null ? Items[e.Index].ToString() : "null", e.Font, new SolidBrush(e.ForeColor), bounds.Left, bounds.Top);
+                        e.Graphics.DrawString(Items[e.Index] != null ? Items[e.Index].ToString() : "null", e.Font, BrushManager.GetBrush(e.ForeColor), bounds.Left, bounds.Top);
                     }
                 }
                 base.OnDrawItem(e);
