@@ -189,6 +189,11 @@ namespace Norrizo.Tools.Gui
 
 
 			SplitContainer startContainer = rows[startRow];
+			SplitContainer nextContainerStart = null;
+			if (middle.Next != null)
+			{
+				nextContainerStart = rows[middle.Next.Value];
+			}
 			SplitContainer previousContainerSelected = null;
 			if (rows_to_move_selected.Previous != null)
 			{
@@ -218,13 +223,13 @@ namespace Norrizo.Tools.Gui
 			}
 			selectedContainer.Panel2.Controls.Clear();
 
-			// The chosen row goes directly under the start row. Whatever the start row held before
-			// gets reattached below the chosen row's old neighbours, not under the chosen row.
+			// The chosen row goes directly under the start row, and whatever the start row held
+			// before goes under the chosen row. The chosen row's old neighbours are then joined.
 			startContainer.Panel2.Controls.Add(selectedContainer);
 
-			if (previousContainerSelected != null)
+			if (nextContainerStart != null)
 			{
-				selectedContainer.Panel2.Controls.Add(previousContainerSelected);
+				selectedContainer.Panel2.Controls.Add(nextContainerStart);
 			}
 			if (nextContainerSelected != null)
 			{
@@ -240,10 +245,21 @@ namespace Norrizo.Tools.Gui
 				}
 			}
 
+			// As in AddRow, a container shows its lower pane only while a row is nested into it.
+			startContainer.Panel2Collapsed = false;
+			selectedContainer.Panel2Collapsed = (nextContainerStart == null);
+			if (previousContainerSelected != null)
+			{
+				previousContainerSelected.Panel2Collapsed = (nextContainerSelected == null);
+			}
+
 			// The linked list must match the nested container order, because getPreviousRow,
 			// getNextRow and RemoveRow rely on it to rewire parents.
 			linkedRows.Remove(selectedRow);
 			linkedRows.AddAfter(middle, selectedRow);
+
+			// The tail may have changed, so AddRow appends to the last listed row.
+			currentSplitContainer = rows[linkedRows.Last.Value];
 		}
 
 		public void ClearControlsAtRight(Control selectedControl)
