@@ -276,6 +276,12 @@ namespace Norrizo.Tools.Gui
 		{
 			foreach (Control cp in masterControls)
 			{
+				// A removed control is also dropped from the slaves of its master, so no master
+				// still lists a control that no row holds.
+				foreach (IndexedCollection<Control> slaveControls in dependencies.Values)
+				{
+					slaveControls.Remove(cp);
+				}
 				if (dependencies.ContainsKey(cp))
 				{
 					// Iterate over a copy, because RemoveRow recurses into removeSlaveRows and can
@@ -294,8 +300,8 @@ namespace Norrizo.Tools.Gui
 
 		public void RemoveRow(MultiResizableControlRow rowToDelete)
 		{
-			// Rows tied to this row's controls are removed first, depth first, so no dependency is
-			// left pointing at a row that is gone.
+			// Rows tied to this row's controls are removed first, depth first, and the controls are
+			// dropped as slaves, so no dependency is left pointing at a row that is gone.
 			IEnumerable<Control> controlsToDelete = rowToDelete.GetRowControls();
 			removeSlaveRows(controlsToDelete);
 
