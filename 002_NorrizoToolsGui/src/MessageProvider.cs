@@ -177,7 +177,8 @@ namespace Norrizo.Tools.Gui
             if (messageProviderControls.ContainsKey(control))
             {
                 // The icon is unplugged and disposed before the entry is dropped, so no handler
-                // remains tied to a removed icon.
+                // remains tied to a removed icon or to its control.
+                control.Disposed -= control_Disposed;
                 disposeProviderControl(messageProviderControls[control]);
                 messageProviderControls.Remove(control);
             }
@@ -185,6 +186,8 @@ namespace Norrizo.Tools.Gui
 
         public void Clear()
         {
+            foreach (Control control in messageProviderControls.Keys)
+                control.Disposed -= control_Disposed;
             foreach (MessageProviderControl messageProviderControl in messageProviderControls.Values)
                 disposeProviderControl(messageProviderControl);
             // Disposing icons inside the loop does not change the dictionary. It is emptied only
@@ -355,12 +358,12 @@ namespace Norrizo.Tools.Gui
             {
                 try
                 {
-                    if (Height != control.Height)
+                    if (Top != control.Top + (control.Height - BackgroundImage.Height) / 2)
                         refreshBounds();
 
                     // A size change leaves the control's left edge in place, so a left-side icon
-                    // only needs moving when the height changes. A right-side icon also moves when
-                    // the width changes, because control.Right moves with it.
+                    // only needs moving when the height change leaves it off centre. A right-side
+                    // icon also moves when the width changes, because control.Right moves with it.
                     if (rightSide)
                         if (Left != control.Right)
                             refreshBounds();
