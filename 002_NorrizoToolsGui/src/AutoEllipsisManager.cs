@@ -274,10 +274,11 @@ namespace Norrizo.Tools.Gui
             // measured.
             int areaWidth = (int)graphics.VisibleClipBounds.Width - 8;
 
-            // Cuts one character at a time until the wrapped text is no taller than two lines. For
-            // example, with font.Height 15 the limit is 29, so two lines of 15 still pass. If
-            // every character is removed, the result is "...".
-            while (graphics.MeasureString(newText, font, areaWidth).Height > (font.Height * 2) - 1
+            // Cuts one character at a time until the wrapped text is no taller than two lines. The
+            // limit lies half a line above two lines, so two full lines, measured a little under
+            // or over twice font.Height, still pass: with font.Height 15 the limit is 37. If every
+            // character is removed, the result is "...".
+            while (graphics.MeasureString(newText, font, areaWidth).Height > (font.Height * 5) / 2
                 && formattableText.Length > 0)
             {
                 formattableText = formattableText.Substring(0, formattableText.Length - 1);
