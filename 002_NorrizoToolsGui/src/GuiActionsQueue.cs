@@ -179,7 +179,7 @@ namespace Norrizo.Tools.Gui
         /// <summary>
         /// An element qui ga enueued intot the GuiActionStack
         /// </summary>
-        struct GuiAction
+        class GuiAction
         {
             /// <summary>
             /// The control on wich execute the action

@@ -119,6 +119,14 @@ namespace GarlaLin.Tests.Gui
                     }
                     Assert.Equal(1, runsWhileModal);
                     GuiThread.Pump(() => runs == 2);
+
+                    // On a control with no handle yet, the action runs when the handle is made, once.
+                    Label later = new Label();
+                    queue.Execute(later, action);
+                    parent.Controls.Add(later);
+                    Assert.Equal(3, runs);
+                    typeof(Control).GetMethod("RecreateHandle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(later, null);
+                    Assert.Equal(3, runs);
                 }
             });
         }
