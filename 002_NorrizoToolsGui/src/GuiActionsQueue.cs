@@ -52,7 +52,7 @@ namespace Norrizo.Tools.Gui
                 // caught and reach the caller of Execute.
                 op.Execute(5000);
             }
-            else
+            else lock (queue)
             {
                 // No, then push the action in the stack by default
                 queue.Enqueue(op);
@@ -84,7 +84,9 @@ namespace Norrizo.Tools.Gui
             {
                 try
                 {
-                    queue.Dequeue().Execute(5000);
+                    GuiAction op;
+                    lock (queue) { if (queue.Count == 0) { break; } op = queue.Dequeue(); }
+                    op.Execute(5000);
                 }
                 catch (Exception ex)
                 {
@@ -100,8 +102,11 @@ namespace Norrizo.Tools.Gui
         {
             try
             {
-                while (queue.Count > 0 && !isDisposed)
+                while (!isDisposed)
                 {
+                    // The thread lets go of the field as it finds the queue empty, under the lock
+                    // Execute enqueues in, so an action queued after that starts a new thread.
+                    lock (queue) { if (queue.Count == 0) { monitoringThread = null; return; } }
                     if (IsParentFormReady)
                     {
                         executeStack();
@@ -168,7 +173,7 @@ namespace Norrizo.Tools.Gui
                 {
 
                     // Stop execution loop (in case it is in progress)
-                    queue.Clear();
+                    lock (queue) { queue.Clear(); }
                     // Empty reference to the thread
                     monitoringThread = null;
                 }
