@@ -337,10 +337,10 @@ namespace Norrizo.Tools.Gui
 
             int intValue = scrollBar.Value + intDeltaHeight;
             // Clamped to [Minimum, Maximum - LargeChange], the largest value a scroll bar can
-            // reach by user action.
+            // reach by user action; a page longer than the content leaves Minimum.
             if (intValue > scrollBar.Maximum - scrollBar.LargeChange)
             {
-                scrollBar.Value = scrollBar.Maximum - scrollBar.LargeChange;
+                scrollBar.Value = Math.Max(scrollBar.Minimum, scrollBar.Maximum - scrollBar.LargeChange);
             }
             else
             {

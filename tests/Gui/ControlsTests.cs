@@ -157,6 +157,13 @@ namespace GarlaLin.Tests.Gui
                     int scrolledTop = content.PointToScreen(new Point(0, 480)).Y;
                     Assert.InRange(scrolledTop, view.Top, view.Bottom - 20);
 
+                    // Content cut shorter than a page under the shown bar: its end is already in view.
+                    content.Height = 93;
+                    panel.RefreshScrollBarProperties();
+                    top = content.PointToScreen(new Point(0, 83)).Y;
+                    panel.ScrollTo(top, top + 10);
+                    Assert.Equal(0, content.Top);
+
                     panel.Scrollable = false;
                     Assert.Equal(0, content.Top);
                 }
