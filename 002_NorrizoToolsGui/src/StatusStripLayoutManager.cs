@@ -208,8 +208,9 @@ namespace Norrizo.Tools.Gui
 				{
 					ToolStripItem item = (ToolStripItem)sender;
 					// Only changes made by outside code reach this point, because refreshLayout
-					// sets isRefreshingLayout around its own changes.
-					this.realVisibilities[item] = item.Visible;
+					// sets isRefreshingLayout around its own changes. Available is the item's own
+					// setting, as in registerNewItem.
+					this.realVisibilities[item] = item.Available;
 
 					refreshLayout();
 				}
@@ -497,7 +498,8 @@ namespace Norrizo.Tools.Gui
 				itemsToRemove.Add(summaryItem);
 			}
 
-			foreach (int i in itemsToInsert.Keys)
+			// From the last position back, so an insert shifts none of the positions still to come.
+			foreach (int i in itemsToInsert.Keys.OrderByDescending(k => k))
 			{
 				// The label is listed before Insert, so the ItemAdded handler it raises ignores
 				// it.

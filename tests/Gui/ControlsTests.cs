@@ -196,11 +196,39 @@ namespace GarlaLin.Tests.Gui
                         Assert.False(items[5].Visible);
                         Assert.Equal(new[] { "Connected to the pricing server", "Pricer: TcpPricer", "Clients: 2" },
                             strip.Items.Cast<ToolStripItem>().Where(i => i.Text == "...").Select(i => i.ToolTipText));
+                        // Each "..." label sits just before the item it lists, in that item's group.
+                        List<ToolStripItem> shown = strip.Items.Cast<ToolStripItem>().ToList();
+                        Assert.All(shown.Where(i => i.Text == "..."), i => Assert.Equal(i.ToolTipText, shown[shown.IndexOf(i) + 1].Text));
 
                         form.Width = 700;
                         GuiThread.Pump(() => true);
                         Assert.All(items, i => Assert.True(i.Visible));
                         Assert.Equal(items, strip.Items.Cast<ToolStripItem>());
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void StatusStripLayoutManagerShowsAnItemMadeVisibleBeforeTheFormIs()
+        {
+            GuiThread.Run(() =>
+            {
+                using (Form form = new Form())
+                {
+                    StatusStrip strip = new StatusStrip();
+                    form.Controls.Add(strip);
+                    ToolStripItem item = new ToolStripStatusLabel("Clients: 2");
+                    item.Visible = false;
+                    strip.Items.Add(item);
+                    using (StatusStripLayoutManager.Plug(strip))
+                    {
+                        item.Visible = true;
+                        bool shown = false;
+                        form.Shown += delegate { shown = true; };
+                        form.Show();
+                        GuiThread.Pump(() => shown);
+                        Assert.True(item.Visible);
                     }
                 }
             });
