@@ -112,6 +112,7 @@ namespace Norrizo.Tools.Gui
         /// </summary>
         public void AddControl(Control control)
         {
+            int width = control.Width;
             control.Dock = DockStyle.Fill;
 
             SplitContainer splitContainer = new SplitContainer();
@@ -119,8 +120,6 @@ namespace Norrizo.Tools.Gui
             splitContainer.Panel2MinSize = 0;
             splitContainer.Dock = DockStyle.Fill;
             splitContainer.Panel1.Controls.Add(control);
-            // The control's width before docking becomes its initial column width.
-            splitContainer.SplitterDistance = control.Width;
             splitContainer.SplitterMoved += splitContainer_SplitterMoved;
             splitContainer.Tag = control;
 
@@ -133,6 +132,9 @@ namespace Norrizo.Tools.Gui
             this.currentSplitContainer.Panel1MinSize = 25;
             this.currentSplitContainer.Panel2Collapsed = false;
             currentSplitContainer.Panel2.Controls.Add(splitContainer);
+            // The control's width before docking becomes its initial column width, once the
+            // container has its size in the row.
+            splitContainer.SplitterDistance = width;
             this.currentSplitContainer = splitContainer;
         }
 

@@ -292,6 +292,8 @@ namespace GarlaLin.Tests.Gui
                     controls[1].Width = 150;
                     foreach (Control control in controls)
                         row.AddControl(control);
+                    // Each column starts as wide as its control was.
+                    Assert.Equal(new[] { 100, 150 }, controls.Take(2).Select(c => c.Width));
 
                     List<string> resized = new List<string>();
                     row.EventSplitContainerResize += (right, x) => resized.Add(Array.IndexOf(controls, right) + "@" + x);
