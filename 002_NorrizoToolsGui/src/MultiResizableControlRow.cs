@@ -97,6 +97,9 @@ namespace Norrizo.Tools.Gui
             while (cursor != null && cursor.Value != startControl)
             {
                 removedControls.Add(cursor.Value);
+                // The control leaves its container, which is released.
+                this.allControls[cursor.Value].Panel1.Controls.Remove(cursor.Value);
+                this.allControls[cursor.Value].Dispose();
                 this.allControls.Remove(cursor.Value);
                 cursor = cursor.Previous;
                 this.linkedControls.RemoveLast();
