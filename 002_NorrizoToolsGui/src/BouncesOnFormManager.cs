@@ -65,8 +65,8 @@ namespace Norrizo.Tools.Gui {
 					yMove /= 5;
 					xPosition = form.Location.X;
 					yPosition = form.Location.Y;
-					// Only a positive X or Y step starts the bounce animation.
-					if (xMove > 0 || yMove > 0) {
+					// A step in any direction starts the bounce animation.
+					if (xMove != 0 || yMove != 0) {
 						eventsManager.Unregister(timer, "Tick");
 						timer.Interval = 30;
 						eventsManager.Register(timer, "Tick", new EventHandler(timer_ProcessMove));

@@ -23,8 +23,10 @@ namespace GarlaLin.Tests.Gui
                 .SetValue(null, down ? MouseButtons.Left : MouseButtons.None);
         }
 
-        [Fact]
-        public void BouncesOnFormManagerKeepsAThrownFormInsideItsParent()
+        [Theory]
+        [InlineData(40)]
+        [InlineData(-40)]
+        public void BouncesOnFormManagerKeepsAThrownFormInsideItsParent(int step)
         {
             // appSettings BounceOnForm is NoGravity.
             GuiThread.Run(() =>
@@ -33,24 +35,27 @@ namespace GarlaLin.Tests.Gui
                 using (Form form = new Form())
                 {
                     form.StartPosition = FormStartPosition.Manual;
-                    form.Bounds = new Rectangle(100, 100, 200, 100);
+                    int x = step > 0 ? 100 : 300;
+                    form.Bounds = new Rectangle(x, 100, 200, 100);
                     form.Show(parent);
                     new BouncesOnFormManager(form, parent);
                     List<Point> locations = new List<Point>();
                     form.Move += delegate { locations.Add(form.Location); };
                     try
                     {
-                        // Dragged right by 40 pixels every 200 ms, then released.
+                        // Dragged right (or left) by 40 pixels every 200 ms, then released.
                         HoldLeftButton(true);
-                        for (int x = 140; x <= 260; x += 40)
+                        for (int i = 0; i < 4; i++)
                         {
+                            x += step;
                             form.Location = new Point(x, 100);
                             GuiThread.Wait(200);
                         }
                         HoldLeftButton(false);
                         int rightmost = parent.Bounds.Right - form.Width;
-                        GuiThread.Pump(() => form.Left == rightmost);
-                        GuiThread.Pump(() => form.Left < rightmost - 50);
+                        int edge = step > 0 ? rightmost : parent.Bounds.Left;
+                        GuiThread.Pump(() => form.Left == edge);
+                        GuiThread.Pump(() => Math.Abs(form.Left - edge) > 50);
                         Assert.All(locations, l => Assert.InRange(l.X, 0, rightmost));
                     }
                     finally
