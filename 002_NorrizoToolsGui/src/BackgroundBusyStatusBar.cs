@@ -504,7 +504,8 @@ namespace Norrizo.Tools.Gui
 			else
 			{
 				// The blinking is stopped first so no further frame targets a label being removed.
-				if (imageThread.IsAlive)
+				// There is no blinking when RunAsync was never called.
+				if (imageThread != null && imageThread.IsAlive)
 					imageThread.Abort();
 				// Removal mirrors setUp and uses the same flags, so only items that were added are
 				// removed.

@@ -206,6 +206,10 @@ namespace GarlaLin.Tests.Gui
                     Assert.IsType<OperationCanceledException>(completed.Error);
                     Assert.Equal(1, strip.Items.Count);
 
+                    // Disposed without being run, it leaves the strip as it was.
+                    new BackgroundBusyStatusBar(strip, "Unused", new Bitmap(16, 16), (s, e) => { }, null, null, false, false, false, false, LogLevel.AdminInfo).Dispose();
+                    Assert.Equal(1, strip.Items.Count);
+
                     Assert.Equal(new[] { "Task completed: Saving", "Task completed: Loading", "Task canceled: Hang." }, log.Messages.Select(m => m.Message.Split('(')[0].Trim()));
                 }
             });
