@@ -560,9 +560,8 @@ namespace Norrizo.Tools.Gui
 	    {
 		    if (!isDisposed)
 		    {
-			    // Cleanup happens only on the status strip's UI thread. Called from another thread
-			    // or by the finalizer, nothing is removed and isDisposed stays false, so a later
-			    // call can still clean up.
+			    // Cleanup happens only on the status strip's UI thread: called from another thread,
+			    // Dispose is invoked there. Called by the finalizer, nothing is removed.
 			    if (disposing && (parentStatusStrip != null) && !parentStatusStrip.InvokeRequired)
 			    {
 				    // Barre d'état parente
@@ -581,6 +580,8 @@ namespace Norrizo.Tools.Gui
 				    backgroundWorker.Dispose();
 				    isDisposed = true;
 			    }
+			    else if (disposing && (parentStatusStrip != null))
+				    parentStatusStrip.Invoke(new MethodInvoker(Dispose));
 				// This runs on every call not yet disposed, even when the UI cleanup was skipped.
 				backgroundWorkArgument = null;
 		    }

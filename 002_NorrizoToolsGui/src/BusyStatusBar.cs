@@ -108,8 +108,8 @@ namespace Norrizo.Tools.Gui
 		}
 
 		/// <summary>
-		/// Logging and removal run only with disposing true and on the strip's thread; otherwise
-		/// nothing changes and isDisposed stays false, so a later call can still run.
+		/// Logging and removal run only with disposing true, on the strip's thread: called from
+		/// another thread, Dispose is invoked there. From the finalizer nothing changes.
 		/// </summary>
 		private void Dispose(bool disposing)
 		{
@@ -153,6 +153,10 @@ namespace Norrizo.Tools.Gui
 						this.title.Dispose();
 						this.separatorEnd.Dispose();
 						this.isDisposed = true;
+					}
+					else
+					{
+						this.parentStatusStrip.Invoke((System.Windows.Forms.MethodInvoker)delegate { Dispose(true); });
 					}
 				}
 			}

@@ -210,7 +210,20 @@ namespace GarlaLin.Tests.Gui
                     new BackgroundBusyStatusBar(strip, "Unused", new Bitmap(16, 16), (s, e) => { }, null, null, false, false, false, false, LogLevel.AdminInfo).Dispose();
                     Assert.Equal(1, strip.Items.Count);
 
-                    Assert.Equal(new[] { "Task completed: Saving", "Task completed: Loading", "Task canceled: Hang." }, log.Messages.Select(m => m.Message.Split('(')[0].Trim()));
+                    // Made, run and disposed from a worker thread, they leave the strip as well.
+                    completed = null;
+                    Thread worker = new Thread(() =>
+                    {
+                        new BusyStatusBar(strip, "Printing", new Bitmap(16, 16), LogLevel.AdminInfo).Dispose();
+                        new BackgroundBusyStatusBar(strip, "Sending", new Bitmap(16, 16), (s, e) => { }, null, (s, e) => completed = e,
+                            false, false, false, false, LogLevel.AdminInfo).RunAsync();
+                    });
+                    worker.Start();
+                    GuiThread.Pump(() => completed != null);
+                    Assert.Equal(1, strip.Items.Count);
+
+                    Assert.Equal(new[] { "Task completed: Saving", "Task completed: Loading", "Task canceled: Hang.", "Task completed: Printing" },
+                        log.Messages.Select(m => m.Message.Split('(')[0].Trim()));
                 }
             });
         }
