@@ -347,7 +347,7 @@ namespace Norrizo.Tools.Gui
 		/// <summary>
 		/// Runs on its own thread and swaps the regular and thumbnail image every 300 ms to make
 		/// the icon pulse. The dispose check and the UI call share isDisposedLocker with Dispose,
-		/// so once Dispose has set isDisposed no further swap reaches the picture box.
+		/// so once Dispose has set isDisposed no further swap is sent to the picture box.
 		/// </summary>
 		private void imageThreadWork()
 		{
@@ -359,10 +359,10 @@ namespace Norrizo.Tools.Gui
 					if (this.isDisposed)
 					{ return; }
 					// The swap touches a control, so off the UI thread it is marshalled with
-					// Invoke. Invoke blocks, so the lock is held until the UI thread has run
-					// updateImage.
+					// BeginInvoke. It does not wait for the UI thread, which may be waiting for
+					// the lock in Dispose.
 					if (this.pictureBox.InvokeRequired)
-					{ this.pictureBox.Invoke(new updateImageDelegate(updateImage), thumbnail); }
+					{ this.pictureBox.BeginInvoke(new updateImageDelegate(updateImage), thumbnail); }
 					else
 					{ updateImage(thumbnail); }
 					// Alternates between the two images. The first pass shows the thumbnail, since

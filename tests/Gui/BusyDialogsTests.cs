@@ -133,6 +133,16 @@ namespace GarlaLin.Tests.Gui
                         Assert.IsType<OperationCanceledException>(form.RunWorkerCompletedEventArgs.Error);
                     }
                     Assert.Equal(new[] { "Task completed: Wait", "Task canceled: Hang." }, log.Messages.Select(m => m.Message.Split('(')[0].Trim()));
+
+                    // Disposed while its icon pulses, it does not wait for the pulse, which waits for this thread.
+                    ManualResetEvent release = new ManualResetEvent(false);
+                    started = false;
+                    BackgroundBusyForm pulsing = new BackgroundBusyForm(parent, "Pulse", new Bitmap(32, 32), (sender, e) => { started = true; release.WaitOne(10000); });
+                    pulsing.Show(parent);
+                    GuiThread.Pump(() => started);
+                    Thread.Sleep(700); // busy past two pulses (one every 300 ms)
+                    pulsing.Dispose();
+                    release.Set();
                 }
             });
         }
