@@ -208,6 +208,12 @@ namespace Norrizo.Tools.Gui
 		/// </summary>
 		private delegate MessageFormDialogResult DisplayDelegate(Form parentForm);
 
+		/// <summary>
+		/// Set while a failure is shown, so that the failure of its own dialog is not shown again.
+		/// </summary>
+		[ThreadStatic]
+		private static bool showingFailure;
+
 		private MessageFormDialogResult protectedDisplay(Form parentForm)
 		{
 			// Re-enters this method through Invoke on the thread that owns the form's handle. The
@@ -259,10 +265,21 @@ namespace Norrizo.Tools.Gui
 			catch(Exception exception)
 			{
 				// Any failure while centering, logging or showing is reported in a nested error
-				// dialog with this form as parent. The caller then receives Ok whatever the user
-				// intended.
-				SimpleMessageForm.Show(this, exception);
-				return MessageFormDialogResult.Ok;
+				// dialog with this form as parent, unless that dialog fails in turn. The caller then
+				// receives the result of a dialog closed without a choice.
+				if(!showingFailure)
+				{
+					showingFailure = true;
+					try
+					{
+						SimpleMessageForm.Show(this, exception);
+					}
+					finally
+					{
+						showingFailure = false;
+					}
+				}
+				return messageFormButtonsControl.Result;
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using GarlaLin.Tests.Common;
 using Norrizo.Tools.Common;
@@ -43,6 +44,24 @@ namespace GarlaLin.Tests.Gui
                     // The question is not logged.
                     Assert.Equal("AdminInfo Warning DsetaError CodeError", string.Join(" ", log.Messages.Select(m => m.Level)));
                     Assert.Equal("Message YesCancel", log.Messages[2].Message);
+
+                    // A failure to show the question is shown once, and the question gets no answer.
+                    int failures = 1, thread = Thread.CurrentThread.ManagedThreadId;
+                    WriterHandler failing = (s, m) => { if (m.ThreadId == thread && failures-- > 0) throw new InvalidOperationException("Log is down"); };
+                    Log.Singleton.NewMessage += failing;
+                    try
+                    {
+                        string shown = null;
+                        GuiThread.WhenShown<SimpleMessageForm>(form => { shown = GuiThread.Find<ExtendedRichTextBox>(form, "richTextBoxMessage").Text; GuiThread.Click(form, "okButton"); });
+                        Assert.Equal(MessageFormDialogResult.Cancel, SimpleMessageForm.Show(parent, "Title", "Sure?", MessageFormLevel.Warning, MessageFormButtons.OkCancel));
+                        Assert.Equal("Log is down", shown);
+                        failures = int.MaxValue;
+                        Assert.Equal(MessageFormDialogResult.Cancel, SimpleMessageForm.Show(parent, "Title", "Sure?", MessageFormLevel.Warning, MessageFormButtons.OkCancel));
+                    }
+                    finally
+                    {
+                        Log.Singleton.NewMessage -= failing;
+                    }
                 }
             });
         }
