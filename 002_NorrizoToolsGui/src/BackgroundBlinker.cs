@@ -122,10 +122,10 @@ namespace Norrizo.Tools.Gui {
 			try {
 				if (this.timer == null) {
 					this.timer = new Timer();
+					this.timer.Tick += this.timer_Tick;
 				}
 				this.timer.Interval = this.getTimerInterval();
 				this.timer.Start();
-				this.timer.Tick += this.timer_Tick;
 				this.currentIterationIndex = 0;
 			}
 			catch (Exception ex) { Log.CodeError(ex); }

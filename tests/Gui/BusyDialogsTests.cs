@@ -148,6 +148,26 @@ namespace GarlaLin.Tests.Gui
         }
 
         [Fact]
+        public void BackgroundBlinkerStartedTwiceBlinksOnce()
+        {
+            GuiThread.Run(() =>
+            {
+                using (Form form = GuiThread.ShownForm())
+                using (BackgroundBlinker blinker = new BackgroundBlinker(form))
+                {
+                    blinker.BlinkingColor = Color.FromArgb(0, 0, 0);
+                    blinker.SmoothnessLevel = 1;
+                    blinker.IterationDelay = 100;
+                    blinker.IterationsCount = 1;
+                    blinker.StartBlinking();
+                    blinker.StartBlinking();
+                    GuiThread.Pump(() => !blinker.IsBlinking);
+                    Assert.Equal(Color.FromArgb(0, 0, 0), form.BackColor);
+                }
+            });
+        }
+
+        [Fact]
         public void ProgressReporterFormReportsProgressAndInformation()
         {
             GuiThread.Run(() =>
