@@ -164,13 +164,14 @@ namespace Norrizo.Tools.Gui {
 		private int getTimerInterval()
 		{
 			// Counts the fade steps from origin to target and doubles them for the return trip, so
-			// one full cycle lasts about IterationDelay milliseconds.
+			// one full cycle lasts about IterationDelay milliseconds. Equal colours count as one
+			// step, and the interval is at least the 1 ms the timer accepts.
 			int steps = 0;
 			for (Color baseColor = this.originColor;
 				!baseColor.Equals(this.targetControlColor);
 				baseColor = this.computeMiddleColor(baseColor, this.targetControlColor)) { steps++; }
-			steps *= 2;
-			return this.blinkingDelay / steps;
+			steps = Math.Max(1, steps) * 2;
+			return Math.Max(1, this.blinkingDelay / steps);
 		}
 
 		private Color getBlinkingColor()
