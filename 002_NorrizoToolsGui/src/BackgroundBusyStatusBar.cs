@@ -374,9 +374,8 @@ namespace Norrizo.Tools.Gui
 			try
 			{
 				string log = null;
-				// Only Error is checked, so a run reported as cancelled without an error gets the
-				// success message and elapsed time.
-				if (args.Error == null) // Réussi
+				// A run cancelled without an error is logged as cancelled too.
+				if (args.Error == null && !args.Cancelled) // Réussi
 					log = string.Format(Resources.BusyTaskDone, title, DateTimeTools.TimeSpanFormatWithMilliseconds(performancesWatcher.CurrentTimeSpan));
 				else // Erreur
 					log = string.Format(Resources.BusyTaskFailed, title);
