@@ -466,8 +466,8 @@ namespace Norrizo.Tools.Gui
 		{
 			buttonCancel.Enabled = false;
 			// Read when the form closes to choose between the "done with duration" log message and
-			// the "failed" one.
-			failed = (args.Error != null);
+			// the "failed" one, which a cancelled run gets too.
+			failed = (args.Error != null || args.Cancelled);
 
 			if (InvokeRequired)
 			{ Invoke(new RunWorkerCompletedEventHandler(backgroundWorker_RunWorkerCompleted), sender, args); }
