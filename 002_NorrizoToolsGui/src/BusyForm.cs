@@ -91,9 +91,13 @@ namespace Norrizo.Tools.Gui {
 
 		protected override void OnLoad(EventArgs e) {
 			try {
-				// Opening a second notice closes the previous one first.
+				// Opening a second notice closes the previous one first, which gives its frozen form
+				// the default cursor back, so this one's frozen form gets the wait cursor again.
 				if (BusyForm.busyFormDisplayed != null) {
 					BusyForm.busyFormDisplayed.Close();
+					if (this.frozenForm != null) {
+						this.frozenForm.Cursor = Cursors.WaitCursor;
+					}
 				}
 				BusyForm.busyFormDisplayed = this;
 				if (bringToFrontOnLoad && frozenForm != null) {
