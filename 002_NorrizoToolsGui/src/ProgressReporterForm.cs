@@ -115,8 +115,13 @@ namespace Norrizo.Tools.Gui
                 }
 
                 // Only one instance is displayed at a time; a new one closes the previous one when
-                // it loads.
-                if (progressReporterFormDisplayed != null) { progressReporterFormDisplayed.Close(); }
+                // it loads, which gives the previous owner the default cursor back, so this owner
+                // gets the wait cursor again.
+                if (progressReporterFormDisplayed != null)
+                {
+                    progressReporterFormDisplayed.Close();
+                    if (frozenForm != null) { frozenForm.Cursor = Cursors.WaitCursor; }
+                }
                 progressReporterFormDisplayed = this;
                 Refresh();
                 base.OnLoad(e);
