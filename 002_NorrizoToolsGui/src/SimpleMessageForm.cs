@@ -81,8 +81,12 @@ namespace Norrizo.Tools.Gui
 			// The width is the title's measured width plus 150, kept between 400 and 600. For
 			// example, a 200 px title gives 350, raised to 400; a 500 px title gives 650, capped
 			// at 600. It measures the title argument, not the fallback label text.
-			int width = Math.Min(600, 100 + iconSize +
-                                   (int)labelTitle.CreateGraphics().MeasureString(title, labelTitle.Font).Width);
+			int width;
+			using(Graphics graphics = labelTitle.CreateGraphics())
+			{
+				width = Math.Min(600, 100 + iconSize +
+				                      (int)graphics.MeasureString(title, labelTitle.Font).Width);
+			}
 			width = Math.Max(width, 400);
 
 			this.Width = width;
@@ -280,6 +284,11 @@ namespace Norrizo.Tools.Gui
 					}
 				}
 				return messageFormButtonsControl.Result;
+			}
+			finally
+			{
+				// Shown with ShowDialog, the form is not disposed when it closes.
+				Dispose();
 			}
 		}
 
