@@ -66,14 +66,13 @@ namespace Norrizo.Tools.Gui
         //
         // singleton
 
-        private static FontManager singleton;
+        // Created with the class, so threads calling GetFont on first use all lock the same one.
+        private static FontManager singleton = new FontManager();
 
         private static FontManager Singleton
         {
             get
             {
-                // Lazy creation has no lock, so two threads on first use could each build an
-                // instance.
                 if (singleton == null)
                 {
                     singleton = new FontManager();
@@ -132,9 +131,9 @@ namespace Norrizo.Tools.Gui
 
         public static Font GetFont(Font prototype)
         {
-            // Uses Size rather than SizeInPoints, unlike the other overloads, so it matches them
-            // only for point-sized fonts.
-            return GetFont(prototype.FontFamily.Name, prototype.Size, prototype.Style);
+            // Size in points, as in the overloads that copy the prototype's size, since the font is
+            // made in points.
+            return GetFont(prototype.FontFamily.Name, prototype.SizeInPoints, prototype.Style);
         }
 
         public static Font GetFont(Font prototype, FontFamily fontFamily)
