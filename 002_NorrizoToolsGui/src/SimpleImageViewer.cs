@@ -145,6 +145,7 @@ namespace Norrizo.Tools.Gui
 			// The fade-out always starts from fully opaque.
 			Opacity = 1.0;
 
+			disposeCloseTimer();
 			closeTimer = new Timer();
 			closeTimer.Interval = 40;
 			closeTimer.Tick += new EventHandler(closeTimer_Tick);
