@@ -45,7 +45,7 @@ namespace GarlaLin.Tests.Bridge
             while (!File.Exists(Path.Combine(root, "GarlaLin.sln")))
                 root = Path.GetDirectoryName(root);
             // tests/bin/<Configuration>/net48 -> the program's bin/<Configuration>/net48
-            string output = Path.Combine(root, "003_QuoteEvaluation", "src", "GarlaLin", "bin", Path.GetFileName(Path.GetDirectoryName(dir)), "net48");
+            string output = Path.Combine(root, "GarlaLin", "bin", Path.GetFileName(Path.GetDirectoryName(dir)), "net48");
             Directory.CreateDirectory(Folder);
             foreach (string file in Directory.GetFiles(output))
                 File.Copy(file, Path.Combine(Folder, Path.GetFileName(file)));
