@@ -56,7 +56,7 @@ namespace Norrizo.Tools.Common.LogTools {
 
 
 	/// <summary>
-	/// D√©l√©gu√© du LogWritter.
+	/// Délégué du LogWritter.
 	/// </summary>
 	public delegate void WriterHandler(object source, LogMessage msg);
 
