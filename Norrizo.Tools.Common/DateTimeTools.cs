@@ -27,15 +27,13 @@ namespace Norrizo.Tools.Common
         {
             // Hours are total hours, so spans over a day are not wrapped: 25 hours and 5 seconds
             // gives "25:00:05".
-            string res = ((int)span.TotalHours).ToString().PadLeft(2, '0') + ":" + span.Minutes.ToString().PadLeft(2, '0') + ":" + span.Seconds.ToString().PadLeft(2, '0');
-            return res;
+            return ((int)span.TotalHours).ToString().PadLeft(2, '0') + ":" + span.Minutes.ToString().PadLeft(2, '0') + ":" + span.Seconds.ToString().PadLeft(2, '0');
         }
 
         public static string TimeSpanFormatWithMilliseconds(TimeSpan span)
         {
             // Milliseconds are padded to three digits: 1.5 seconds gives "00:00:01.500".
-            string res = ((int)span.TotalHours).ToString().PadLeft(2, '0') + ":" + span.Minutes.ToString().PadLeft(2, '0') + ":" + span.Seconds.ToString().PadLeft(2, '0') + "." + span.Milliseconds.ToString().PadLeft(3, '0');
-            return res;
+            return ((int)span.TotalHours).ToString().PadLeft(2, '0') + ":" + span.Minutes.ToString().PadLeft(2, '0') + ":" + span.Seconds.ToString().PadLeft(2, '0') + "." + span.Milliseconds.ToString().PadLeft(3, '0');
         }
 
     }

@@ -40,9 +40,7 @@ namespace Norrizo.Tools.Common
             {
                 icon.Save(ms);
 
-                byte[] bytes = ms.ToArray();
-
-                return bytes;
+                return ms.ToArray();
             }
         }
 

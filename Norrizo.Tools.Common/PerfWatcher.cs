@@ -26,7 +26,6 @@ namespace Norrizo.Tools.Common
 
         public void Trace(string message)
         {
-            TimeSpan current = CurrentTimeSpan;
             System.Diagnostics.Trace.WriteLine(message + " : " + DateTimeTools.TimeSpanFormatWithMilliseconds(CurrentTimeSpan));
             Reset();
         }

@@ -34,8 +34,7 @@ namespace Norrizo.Tools.Common {
 				// the original as inner exception.
 				wordApplicationClass = new Word.ApplicationClass();
 			} catch (Exception controlledException) {
-				ApplicationException uncontrolledException = new ApplicationException(Resources.PrintingWord2007MissingException, controlledException);
-				throw uncontrolledException;
+				throw new ApplicationException(Resources.PrintingWord2007MissingException, controlledException);
 			}
 		}
 
@@ -361,8 +360,7 @@ namespace Norrizo.Tools.Common {
 		private Word.Range getEndOfRange(Word.Range dataRange) {
 			object startPosition = dataRange.End;
 			object endPosition = dataRange.End;
-			Word.Range endRange = document.Range(ref startPosition, ref endPosition);
-			return endRange;
+			return document.Range(ref startPosition, ref endPosition);
 		}
 
 		public void Dispose() {

@@ -112,9 +112,7 @@ namespace Norrizo.Tools.Common
                 if (!alreadyLoggedProgress.ContainsKey(k))
                 {
                     alreadyLoggedProgress.Add(k, null);
-                    string message = "progress%=" + progressPercentage;
-
-                    Log.AdminInfo(message);
+                    Log.AdminInfo("progress%=" + progressPercentage);
                 }
             }
         }

@@ -35,8 +35,7 @@ namespace Norrizo.Tools.Common
 
         public static byte[] CreateChallenge()
         {
-            byte[] randomisedBytes = CreateRandomBytes(32);
-            return randomisedBytes;
+            return CreateRandomBytes(32);
         }
 
         /// <summary>
@@ -276,8 +275,7 @@ namespace Norrizo.Tools.Common
 
         private static byte[] createSalt()
         {
-            byte[] res = CreateRandomBytes(32);
-            return res;
+            return CreateRandomBytes(32);
         }
 
         /// <summary>

@@ -108,8 +108,7 @@ namespace Norrizo.Tools.Common
         /// </summary>
         public static bool IsCriticalSqlException(SqlException ex)
         {
-            int n = ex.Number;
-            switch (n)
+            switch (ex.Number)
             {
                 case -2:
                 case 3:

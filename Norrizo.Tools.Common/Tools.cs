@@ -213,8 +213,7 @@ namespace Norrizo.Tools.Common
                     // The best of insert and delete is kept first, and then compared with the
                     // diagonal substitution step.
                     c[i, j] = Math.Min(c[i, j - 1] + CostInsert, c[i - 1, j] + CostDelete);
-                    int temp = c[i, j];
-                    c[i, j] = Math.Min(temp, c[i - 1, j - 1] + ScoreCharComparison(word1[i - 1], word2[j - 1]));
+                    c[i, j] = Math.Min(c[i, j], c[i - 1, j - 1] + ScoreCharComparison(word1[i - 1], word2[j - 1]));
                 }
             }
             return (c[word1.Length, word2.Length]);

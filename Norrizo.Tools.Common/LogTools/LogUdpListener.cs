@@ -135,9 +135,7 @@ namespace Norrizo.Tools.Common.LogTools
 							byte[] received=udpClient.Receive(ref ep);
 							string message=Encoding.ASCII.GetString(received);
 						
-							LogMessage log=Convert(message);
-								
-							Log.Singleton.Write(log);
+							Log.Singleton.Write(Convert(message));
 						}
 						catch(System.Net.Sockets.SocketException ex)
 						{
