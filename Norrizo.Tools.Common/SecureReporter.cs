@@ -108,10 +108,10 @@ namespace Norrizo.Tools.Common
                 // Logs at most once per 20% band: 0 to 19 is band 0, 20 to 39 band 1, and 100 band
                 // 5. Bands are remembered for the object's lifetime, so returning to an earlier
                 // band logs nothing.
-                int k = progressPercentage / 20;
-                if (!alreadyLoggedProgress.ContainsKey(k))
+                int band = progressPercentage / 20;
+                if (!alreadyLoggedProgress.ContainsKey(band))
                 {
-                    alreadyLoggedProgress.Add(k, null);
+                    alreadyLoggedProgress.Add(band, null);
                     Log.AdminInfo("progress%=" + progressPercentage);
                 }
             }

@@ -44,12 +44,12 @@ namespace Norrizo.Tools.Common
         /// </summary>
         public static void CheckRandonness(byte[] randomisedArray)
         {
-            Dictionary<byte, object> dic = new Dictionary<byte, object>();
+            Dictionary<byte, object> distinctValues = new Dictionary<byte, object>();
             for (int i = 0; i < randomisedArray.Length; i++)
-                if (!dic.ContainsKey(randomisedArray[i]))
-                    dic.Add(randomisedArray[i], null);
+                if (!distinctValues.ContainsKey(randomisedArray[i]))
+                    distinctValues.Add(randomisedArray[i], null);
 
-            if (dic.Count <= 8)
+            if (distinctValues.Count <= 8)
                 throw new System.Security.SecurityException("byte array is not random");
         }
 

@@ -67,15 +67,15 @@ namespace Norrizo.Tools.Common
         public static List<FontFamily> GetMostUsefullFontFamilies()
         {
             string[] mostUsefulFonts = { "Franklin Gothic Medium", "Arial Black", "Verdana", "Comic Sans MS", "Arial", "Palatino Linotype", "Lucida Console", "Courier New", "Impact", "Tahoma", "Sylfaen", "Trebuchet MS", "Lucida Sans Unicode", "Georgia", "Arial Narrow", "Century Gothic", "Bookman Old Style", "Book Antiqua", "Times New Roman" };
-            List<FontFamily> l = new List<FontFamily>();
+            List<FontFamily> fontFamilies = new List<FontFamily>();
             foreach (string fontName in mostUsefulFonts) {
                 try {
-                    l.Add(new FontFamily(fontName));
+                    fontFamilies.Add(new FontFamily(fontName));
                 } catch (ArgumentException ex) {
                     Log.CodeError(ex);
                 }
             }
-            return l;
+            return fontFamilies;
         }
 
         public static string[] FindListOfNearestWords(string wordRecognise, List<string> listString)
@@ -191,32 +191,32 @@ namespace Norrizo.Tools.Common
             // Weighted edit distance: deleting costs 4, inserting costs 3, swapping a letter costs
             // 3, and a case-only difference costs 1. For "cat" against "Cat" the score is 1, and
             // for "ab" against "abc" it is 3.
-            int[,] c = new int[word1.Length + 1, word2.Length + 1];
+            int[,] costs = new int[word1.Length + 1, word2.Length + 1];
 
             // Cout of insertion   ( horizontale ) 
             // Cout of supression  ( Verticale )
             // Cout of substituion ( diagonale )
 
-            for (int i = 1; i < c.GetLength(0); i++)
+            for (int i = 1; i < costs.GetLength(0); i++)
             {
-                c[i, 0] = i * CostDelete;
+                costs[i, 0] = i * CostDelete;
             }
-            for (int j = 1; j < c.GetLength(1); j++)
+            for (int j = 1; j < costs.GetLength(1); j++)
             {
-                c[0, j] = j * CostInsert;
+                costs[0, j] = j * CostInsert;
             }
 
-            for (int i = 1; i < c.GetLength(0); i++)
+            for (int i = 1; i < costs.GetLength(0); i++)
             {
-                for (int j = 1; j < c.GetLength(1); j++)
+                for (int j = 1; j < costs.GetLength(1); j++)
                 {
                     // The best of insert and delete is kept first, and then compared with the
                     // diagonal substitution step.
-                    c[i, j] = Math.Min(c[i, j - 1] + CostInsert, c[i - 1, j] + CostDelete);
-                    c[i, j] = Math.Min(c[i, j], c[i - 1, j - 1] + ScoreCharComparison(word1[i - 1], word2[j - 1]));
+                    costs[i, j] = Math.Min(costs[i, j - 1] + CostInsert, costs[i - 1, j] + CostDelete);
+                    costs[i, j] = Math.Min(costs[i, j], costs[i - 1, j - 1] + ScoreCharComparison(word1[i - 1], word2[j - 1]));
                 }
             }
-            return (c[word1.Length, word2.Length]);
+            return (costs[word1.Length, word2.Length]);
         }
         public const int CostInsert = 3;
         public const int CostDelete = 4;
@@ -380,11 +380,11 @@ namespace Norrizo.Tools.Common
 
                 if (lastObject is System.Collections.IEnumerable)
                 {
-                    System.Collections.IEnumerable alist = (System.Collections.IEnumerable)lastObject;
+                    System.Collections.IEnumerable enumerable = (System.Collections.IEnumerable)lastObject;
                     
                     // Enumerating runs the object's own iterator code, which may throw or have
                     // side effects.
-                    foreach (object nextObject in alist)
+                    foreach (object nextObject in enumerable)
                     {
                         if (isPrimitiveObject(nextObject))
                             continue;
@@ -405,8 +405,8 @@ namespace Norrizo.Tools.Common
         public static string GetFullPath(string localFileName)
         {
             // Resolves relative to the folder of this assembly, not the current working directory.
-            string iniPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            return System.IO.Path.Combine(iniPath, localFileName);
+            string assemblyDirectory = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+            return System.IO.Path.Combine(assemblyDirectory, localFileName);
         }
 
         private class AssemblyPath
@@ -446,12 +446,12 @@ namespace Norrizo.Tools.Common
             // preferred, so the resolve handler can load them later.
             foreach (AssemblyName an in assembly.GetReferencedAssemblies())
             {
-                string fileName = System.IO.Path.Combine(directoryName, an.Name + ".dll");
-                string composedFileName = System.IO.Path.Combine(directoryName, an.Name + ".exe");
-                if (File.Exists(fileName))
-                    assemblyPaths.Add(new AssemblyPath(an, fileName));
-                else if (File.Exists(composedFileName))
-                    assemblyPaths.Add(new AssemblyPath(an, composedFileName));
+                string dllFileName = System.IO.Path.Combine(directoryName, an.Name + ".dll");
+                string exeFileName = System.IO.Path.Combine(directoryName, an.Name + ".exe");
+                if (File.Exists(dllFileName))
+                    assemblyPaths.Add(new AssemblyPath(an, dllFileName));
+                else if (File.Exists(exeFileName))
+                    assemblyPaths.Add(new AssemblyPath(an, exeFileName));
             }
 
             return assembly;
@@ -487,21 +487,21 @@ namespace Norrizo.Tools.Common
         }
 
         /// <summary>
-        /// Waits up to 30 seconds for the lock. LockTaken is true when the lock was NOT acquired;
+        /// Waits up to 30 seconds for the lock. lockTimedOut is true when the lock was not acquired;
         /// the lock is released at once when it was acquired, and a timeout throws.
         /// </summary>
         public static void CheckLocker(object locker, string lockerName)
         {
-            bool LockTaken=false;
+            bool lockTimedOut=false;
             try
             {
-                LockTaken = !Monitor.TryEnter(locker, 30000);
+                lockTimedOut = !Monitor.TryEnter(locker, 30000);
             }
             finally
             {
-                if (!LockTaken) Monitor.Exit(locker);
+                if (!lockTimedOut) Monitor.Exit(locker);
             }
-            if ( LockTaken )
+            if ( lockTimedOut )
                 throw new TimeoutException("TestLocker('"+lockerName+"') can not access to the locker.");
         }
 
