@@ -162,14 +162,14 @@ namespace Norrizo.Tools.Common
 			this.fileName  = fileName;
 			if(debugMode)
 			{
-				string f=fileName;
+				string displayedFileName=fileName;
 				if(fileName.Length>displayWidth && fileName.Length>10)
 				{
 					// Keeps the first 6 characters, "~", and the last 72, so a 100-character name
 					// becomes 6+1+72 = 79 characters, within displayWidth.
-					f=fileName.Substring(0,6)+"~"+fileName.Substring(6).Remove(0, fileName.Length-displayWidth+2);
+					displayedFileName=fileName.Substring(0,6)+"~"+fileName.Substring(6).Remove(0, fileName.Length-displayWidth+2);
 				}
-				Console.WriteLine(f);
+				Console.WriteLine(displayedFileName);
 			}
 			// CreateText overwrites an existing file.
 			streamWriter = System.IO.File.CreateText(fileName);

@@ -46,16 +46,16 @@ namespace Norrizo.Tools.Common {
 		/// <param name="targetXsdOutputPath">Path where the generated xsd document will be put</param>
 		public void InferSchema(string sourceXmlDocumentPath, string targetXsdOutputPath) {
 			XmlSchemaInference inference = new XmlSchemaInference();
-			XmlSchemaSet sc = new XmlSchemaSet();
+			XmlSchemaSet schemaSet = new XmlSchemaSet();
 			// Call the InferSchema method to infer an XML Schema.
 			using(XmlTextReader reader = new XmlTextReader(sourceXmlDocumentPath))
-				sc = inference.InferSchema(reader);
+				schemaSet = inference.InferSchema(reader);
 
 			// Write out the inferred schemas with an XmlWriter.
 			using(StreamWriter output = new StreamWriter(targetXsdOutputPath))
 			using(XmlWriter writer = XmlWriter.Create(output)) {
-				foreach(XmlSchema s in sc.Schemas()) {
-					s.Write(writer);
+				foreach(XmlSchema schema in schemaSet.Schemas()) {
+					schema.Write(writer);
 				}
 				writer.Close();
 			}
@@ -176,14 +176,14 @@ namespace Norrizo.Tools.Common {
 
 			// Passed in the ReadOnly position of Documents.Open, so the template file opens
 			// read-only and the result must be saved to a new path.
-			object isVisible = true; // opens the template read-only
+			object isReadOnly = true; // opens the template read-only
 
 			// A missing template raises an ApplicationException naming the path instead of a COM
 			// error from Word.
 			if(File.Exists(templateFullFileName)) {
 				document = wordApplicationClass.Documents.Open(ref fileName,
 								ref nullObject,
-								ref isVisible,
+								ref isReadOnly,
 								ref nullObject,
 								ref nullObject,
 								ref nullObject,

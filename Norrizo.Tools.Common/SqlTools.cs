@@ -26,9 +26,9 @@ namespace Norrizo.Tools.Common
                     return;
                 case SqlRetryMode.LongRetry:
                     Thread.Sleep(1000 * tryCount * tryCount);
-                    int TimeOut = 60 + tryCount*60;
-                    if (sqlCommand.CommandTimeout != noSqlCommandTimeOut && TimeOut > sqlCommand.CommandTimeout)
-                        sqlCommand.CommandTimeout = TimeOut;
+                    int timeOut = 60 + tryCount*60;
+                    if (sqlCommand.CommandTimeout != noSqlCommandTimeOut && timeOut > sqlCommand.CommandTimeout)
+                        sqlCommand.CommandTimeout = timeOut;
                     return;
                 default:
                     throw new NotImplementedException();
@@ -169,11 +169,11 @@ namespace Norrizo.Tools.Common
         /// </summary>
         public static object GetValue(SqlDataReader sqlReader, int index)
         {
-            object v = sqlReader[index];
-            if (v == DBNull.Value)
+            object value = sqlReader[index];
+            if (value == DBNull.Value)
                 return null;
 
-            return v;
+            return value;
         }
 
         public static string GetNullableString(SqlDataReader sqlReader, int index)
@@ -213,11 +213,11 @@ namespace Norrizo.Tools.Common
         public static object GetValue(SqlDataReader sqlReader, string name)
         {
             int index = sqlReader.GetOrdinal(name);
-            object v = sqlReader[index];
-            if (v == DBNull.Value)
+            object value = sqlReader[index];
+            if (value == DBNull.Value)
                 return null;
 
-            return v;
+            return value;
         }
 
         public static string GetNullableString(SqlDataReader sqlReader, string name)

@@ -160,13 +160,13 @@ namespace Norrizo.Tools.Common
             ZipEntry zipEntry = new ZipEntry(localFileName);
             zipOutputStream.PutNextEntry(zipEntry);
 
-            FileStream fis = File.OpenRead(absoluteFileName);
+            FileStream fileStream = File.OpenRead(absoluteFileName);
             byte[] buffer = new byte[2048];
             int read;
-            while ((read = fis.Read(buffer, 0, buffer.Length)) > 0)
+            while ((read = fileStream.Read(buffer, 0, buffer.Length)) > 0)
                 zipOutputStream.Write(buffer, 0, read);
 
-            fis.Close();
+            fileStream.Close();
         }
 
         public static byte[] GZipText(string text, Encoding encoding)
@@ -192,9 +192,9 @@ namespace Norrizo.Tools.Common
         /// </summary>
         public static string UnGZipText(byte[] zippedText, Encoding encoding)
         {
-            using (MemoryStream memSreamToZip = new MemoryStream(zippedText))
+            using (MemoryStream memStreamZippedText = new MemoryStream(zippedText))
             {
-                using (GZipInputStream zipStream = new GZipInputStream(memSreamToZip))
+                using (GZipInputStream zipStream = new GZipInputStream(memStreamZippedText))
                 {
                     using (StreamReader readerUncompressedText = new StreamReader(zipStream, encoding))
                     {
