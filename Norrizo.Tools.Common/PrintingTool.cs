@@ -25,7 +25,7 @@ namespace Norrizo.Tools.Common {
 		/// Missing.Value fills every optional COM argument, so Word applies its own default for
 		/// each.
 		/// </summary>
-		private object nullObject = Missing.Value;
+		private object missing = Missing.Value;
 
 		public PrintingTool() {
 			try {
@@ -125,41 +125,41 @@ namespace Norrizo.Tools.Common {
 						true,
 						true,
 						true,
-						ref nullObject);
+						ref missing);
 				object pdfFormat = Word.WdSaveFormat.wdFormatPDF;
 				document.SaveAs(ref targetPathObj,
 						ref pdfFormat,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject);
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing);
 			} else {
 				document.SaveAs(ref targetPathObj,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject,
-						ref nullObject);
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing,
+						ref missing);
 			}
 		}
 
@@ -182,21 +182,21 @@ namespace Norrizo.Tools.Common {
 			// error from Word.
 			if(File.Exists(templateFullFileName)) {
 				document = wordApplicationClass.Documents.Open(ref fileName,
-								ref nullObject,
+								ref missing,
 								ref isReadOnly,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject,
-								ref nullObject);
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing,
+								ref missing);
 			} else {
 				throw new ApplicationException(string.Format(Resources.PrintingFileNotFoundException, templateFullFileName));
 			}
@@ -368,7 +368,7 @@ namespace Norrizo.Tools.Common {
 			// discarded.
 			object saveChanges = false; // do not save changes
 			// close the MS Word application
-			wordApplicationClass.Quit(ref saveChanges, ref nullObject, ref nullObject);
+			wordApplicationClass.Quit(ref saveChanges, ref missing, ref missing);
 		}
 	}
 }
