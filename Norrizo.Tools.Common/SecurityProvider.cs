@@ -156,23 +156,20 @@ namespace Norrizo.Tools.Common
 
         public static byte[] Decrypt(byte[] data, RSACryptoServiceProvider rsaProvider)
         {
-            RSAPKCS1KeyExchangeDeformatter rsaDeformatter;
-            rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
+            RSAPKCS1KeyExchangeDeformatter rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
             return rsaDeformatter.DecryptKeyExchange(data);
         }
 
         public static byte[] EncryptWithRSAPublicKey(byte[] data, byte[] modulus, byte[] exponent)
         {
-            RSAParameters rsaParameters;
-            rsaParameters = new RSAParameters();
+            RSAParameters rsaParameters = new RSAParameters();
             rsaParameters.Modulus = modulus;
             rsaParameters.Exponent = exponent;
 
             using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
             {
                 rsaProvider.ImportParameters(rsaParameters);
-                RSAPKCS1KeyExchangeFormatter rsaFormatter;
-                rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
+                RSAPKCS1KeyExchangeFormatter rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
                 return rsaFormatter.CreateKeyExchange(data);
             }
 
@@ -183,8 +180,7 @@ namespace Norrizo.Tools.Common
             using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
             {
                 rsaProvider.FromXmlString(rsaKeyXml);
-                RSAPKCS1KeyExchangeFormatter rsaFormatter;
-                rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
+                RSAPKCS1KeyExchangeFormatter rsaFormatter = new RSAPKCS1KeyExchangeFormatter(rsaProvider);
                 return rsaFormatter.CreateKeyExchange(data);
             }
         }
@@ -194,8 +190,7 @@ namespace Norrizo.Tools.Common
             using (RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider())
             {
                 rsaProvider.FromXmlString(rsaKeyXml);
-                RSAPKCS1KeyExchangeDeformatter rsaDeformatter;
-                rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
+                RSAPKCS1KeyExchangeDeformatter rsaDeformatter = new RSAPKCS1KeyExchangeDeformatter(rsaProvider);
                 return rsaDeformatter.DecryptKeyExchange(data);
             }
         }
