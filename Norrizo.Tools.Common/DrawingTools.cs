@@ -352,11 +352,9 @@ namespace Norrizo.Tools.Common
             // its width. With two 1920 px screens and a 300 px control, left 1800 becomes 1620 and
             // left 3700 becomes 3540. A left past all screens is returned unchanged.
             int screenLeftBound = 0;
-            Screen currentScreen;
             
             foreach (Screen screen in Screen.AllScreens)
             {
-                currentScreen = screen;
                 screenLeftBound += screen.Bounds.Width;
                 // The control already fits inside this screen, so the left bound is kept.
                 if (myLeft < screenLeftBound - controlToDisplay.Width)

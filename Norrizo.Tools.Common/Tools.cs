@@ -309,8 +309,6 @@ namespace Norrizo.Tools.Common
 
             ListWord[j] = temps;
             alignementValue[j] = tempsAV;
-
-            alignementValue[j] = tempsAV;
         }
 
         
@@ -360,7 +358,6 @@ namespace Norrizo.Tools.Common
                 listObject.Add(lastObject);
 
                 // Get the other object accessible from the point
-                bool objectAccessible = false;
                 foreach (System.Reflection.FieldInfo fieldInfo in lastObject.GetType().GetFields(
                     System.Reflection.BindingFlags.Instance
                     | System.Reflection.BindingFlags.NonPublic
@@ -369,7 +366,6 @@ namespace Norrizo.Tools.Common
                     object nextObject = fieldInfo.GetValue(lastObject);
                     if (isPrimitiveObject(nextObject))
                         continue;
-                    objectAccessible=true;
                         
                     if (alreadyAdded.ContainsKey(nextObject))
                         continue;
@@ -388,7 +384,6 @@ namespace Norrizo.Tools.Common
                     {
                         if (isPrimitiveObject(nextObject))
                             continue;
-                        objectAccessible = true;
 
                         if (alreadyAdded.ContainsKey(nextObject))
                             continue;
