@@ -132,10 +132,10 @@ namespace Norrizo.Tools.Common
                     switch (((ProgressionInformationsEventArgs)args).MessageLevel)
                     {
                         case ProgressionInformationsEventArgs.Level.CodeError:
-                            Log.CodeError(message); ;
+                            Log.CodeError(message);
                             break;
                         case ProgressionInformationsEventArgs.Level.DsetaError:
-                            Log.DsetaError(message); ;
+                            Log.DsetaError(message);
                             break;
                         case ProgressionInformationsEventArgs.Level.Info:
                             Log.AdminInfo(message);

@@ -44,7 +44,7 @@ namespace Norrizo.Tools.Common.LogTools {
 						eventLogText += logMessage.Title + "\n";
 					}
 					if(logMessage.Message != null) {
-						eventLogText += logMessage.Message.ToString();
+						eventLogText += logMessage.Message;
 					}
 					break;
 			}
