@@ -139,7 +139,7 @@ namespace Norrizo.Tools.Common.LogTools
 						}
 						catch(System.Net.Sockets.SocketException ex)
 						{
-							if(ex.ErrorCode==10060)
+							if(ex.ErrorCode==(int)System.Net.Sockets.SocketError.TimedOut)
 							{
 								//http://msdn.microsoft.com/library/default.asp?url=/library/en-us/winsock/winsock/windows_sockets_error_codes_2.asp
 								//S'îl n'y a plus de réponse au bout du timeout, le socket jette une exception 10060 que l'on peut ignorer
