@@ -10,7 +10,7 @@ using Norrizo.Tools.Gui;
 namespace GuiExample
 {
     /// <summary>
-    /// A calling program of the GUI library (002): one button a dialog, each opened on sample input.
+    /// A calling program of the GUI library: one button a dialog, each opened on sample input.
     /// </summary>
     public class ExampleForm : Form
     {
