@@ -25,7 +25,7 @@ namespace Norrizo.Tools.Gui
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ButtonsOkCancelControl));
 			this.cancelButton = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
+			this.okButton = new System.Windows.Forms.Button();
 			this.SuspendLayout();
 			// 
 			// cancelButton
@@ -40,17 +40,17 @@ namespace Norrizo.Tools.Gui
 			this.cancelButton.UseVisualStyleBackColor = true;
 			this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
 			// 
-			// button1
+			// okButton
 			// 
-			this.button1.AccessibleDescription = null;
-			this.button1.AccessibleName = null;
-			resources.ApplyResources(this.button1, "button1");
-			this.button1.BackgroundImage = null;
-			this.button1.Font = null;
-			this.button1.Image = global::Norrizo.Tools.Gui.Properties.Resources.Apply;
-			this.button1.Name = "button1";
-			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.okButton.AccessibleDescription = null;
+			this.okButton.AccessibleName = null;
+			resources.ApplyResources(this.okButton, "okButton");
+			this.okButton.BackgroundImage = null;
+			this.okButton.Font = null;
+			this.okButton.Image = global::Norrizo.Tools.Gui.Properties.Resources.Apply;
+			this.okButton.Name = "okButton";
+			this.okButton.UseVisualStyleBackColor = true;
+			this.okButton.Click += new System.EventHandler(this.okButton_Click);
 			// 
 			// ButtonsOkCancelControl
 			// 
@@ -59,7 +59,7 @@ namespace Norrizo.Tools.Gui
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.BackgroundImage = null;
-			this.Controls.Add(this.button1);
+			this.Controls.Add(this.okButton);
 			this.Controls.Add(this.cancelButton);
 			this.Font = null;
 			this.Name = "ButtonsOkCancelControl";
@@ -69,6 +69,6 @@ namespace Norrizo.Tools.Gui
 		#endregion
 
 		private System.Windows.Forms.Button cancelButton;
-		private System.Windows.Forms.Button button1;
+		private System.Windows.Forms.Button okButton;
 	}
 }

@@ -29,10 +29,10 @@ namespace Norrizo.Tools.Gui
 			// Escape now clicks Cancel and Enter clicks OK on the parent form. parentForm must not
 			// be null.
 			this.parentForm.CancelButton = this.cancelButton;
-			this.parentForm.AcceptButton = this.button1;
+			this.parentForm.AcceptButton = this.okButton;
 		}
 
-		private void button1_Click(object sender, EventArgs e)
+		private void okButton_Click(object sender, EventArgs e)
 		{
 			try
 			{
