@@ -53,7 +53,7 @@ namespace Norrizo.Tools.Gui
 			this.customButton1.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.customButton1.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
 			this.customButton1.UseVisualStyleBackColor = true;
-			this.customButton1.Click += new System.EventHandler(this.custom1button_Click);
+			this.customButton1.Click += new System.EventHandler(this.customButton1_Click);
 			// 
 			// customButton2
 			// 

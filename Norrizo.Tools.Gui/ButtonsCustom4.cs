@@ -9,7 +9,7 @@ namespace Norrizo.Tools.Gui
 		private MessageFormDialogResult result;
 		private Form parentForm;
 
-		public ButtonsCustom4 (Form parentForm, string customButton1Text, string customButton2Text, string customButton3Text, string customButton4Text):this (parentForm, customButton1Text, (Image)null,customButton2Text,(Image)null ,customButton3Text,(Image)null, customButton4Text,(Image)null)
+		public ButtonsCustom4 (Form parentForm, string customButton1Text, string customButton2Text, string customButton3Text, string customButton4Text):this (parentForm, customButton1Text, null,customButton2Text,null ,customButton3Text,null, customButton4Text,null)
 		{
 		}
 
@@ -60,7 +60,7 @@ namespace Norrizo.Tools.Gui
 		/// <summary>
 		/// Handle the Click event of the first custom button.
 		/// </summary>
-		void custom1button_Click(object sender, EventArgs e)
+		void customButton1_Click(object sender, EventArgs e)
 		{
 			try
 			{
