@@ -517,8 +517,7 @@ namespace Norrizo.Tools.Gui
 					// Info message with its ToString text.
 					if (e.UserState is ProgressionInformationsEventArgs)
 					{
-						ProgressionInformationsEventArgs pe = (ProgressionInformationsEventArgs)e.UserState;
-						addProgressionInformations(pe);
+						addProgressionInformations((ProgressionInformationsEventArgs)e.UserState);
 					}
 					else
 					{ addProgressionInformations(new ProgressionInformationsEventArgs(ProgressionInformationsEventArgs.Level.Info, e.UserState.ToString())); }

@@ -435,8 +435,7 @@ namespace Norrizo.Tools.Gui
 					// ToString text.
 					if (e.UserState is ProgressionInformationsEventArgs)
 					{
-						ProgressionInformationsEventArgs UserState = (ProgressionInformationsEventArgs)e.UserState;
-						addProgressionInformations(UserState);
+						addProgressionInformations((ProgressionInformationsEventArgs)e.UserState);
 					}
 					else
 						addProgressionInformations(new ProgressionInformationsEventArgs(ProgressionInformationsEventArgs.Level.Info, e.UserState.ToString()));
