@@ -385,10 +385,10 @@ namespace Norrizo.Tools.Gui {
                 cancelSelect = false;
                 // Null when the click is outside a node's label and image area, and also on the
                 // indent and lines.
-                TreeNode n = GetNodeAtWithoutLine(e.Location);
+                TreeNode node = GetNodeAtWithoutLine(e.Location);
 
                 if (e.Button == MouseButtons.Left) {
-                    if (n == null) {
+                    if (node == null) {
                         // A left press on empty space starts a frame selection.
                         mouseMoveMode = MouseMoveMode.MultiSelection;
                         
@@ -424,7 +424,7 @@ namespace Norrizo.Tools.Gui {
                     bool ctlKey = Control.ModifierKeys == Keys.Control;
                     bool shiftKey = Control.ModifierKeys == Keys.Shift;
 
-                    if (n == null) {
+                    if (node == null) {
                         if (!ctlKey && !shiftKey) {
                             clearSelection();
                         }
@@ -434,8 +434,8 @@ namespace Norrizo.Tools.Gui {
                             SelectedNodesChanged(this, new EventArgs());
                         }
                         return;
-                    } else if (ctlKey && selectedNodes.Remove(n)) {
-                        removePaintFromNode(n);
+                    } else if (ctlKey && selectedNodes.Remove(node)) {
+                        removePaintFromNode(node);
                         updateSelectedNode();
 
                         cancelSelect = true;
@@ -929,8 +929,7 @@ namespace Norrizo.Tools.Gui {
                     if (selectedNodes.Remove(selectedNode)) {
                         removePaintFromNode(selectedNode);
                         if (selectedNodes.Count > 0) {
-                            TreeNode n = selectedNodes[selectedNodes.Count - 1];
-                            selectedNode = n;
+                            selectedNode = selectedNodes[selectedNodes.Count - 1];
                         } else {
                             selectedNode = null;
                         }
@@ -999,23 +998,23 @@ namespace Norrizo.Tools.Gui {
         // It checks if the node 1 is in a top position in the tree view nodes and sets the first node accordingly
         private bool isUpperInTreeView(TreeNode node1, TreeNode node2) {
             // We build two list of nodes for each node passed as a paramater
-            List<TreeNode> list1 = new List<TreeNode>();
-            List<TreeNode> list2 = new List<TreeNode>();
+            List<TreeNode> node1Path = new List<TreeNode>();
+            List<TreeNode> node2Path = new List<TreeNode>();
 
             for (TreeNode parent = node1; parent != null; parent = parent.Parent) {
-                list1.Insert(0, parent);
+                node1Path.Insert(0, parent);
             }
 
             for (TreeNode parent = node2; parent != null; parent = parent.Parent) {
-                list2.Insert(0, parent);
+                node2Path.Insert(0, parent);
             }
 
-            for (int i = 0; i < System.Math.Min(list1.Count, list2.Count); i++) {
-                if (list1[i].Index < list2[i].Index) {
-                    firstNode = list1[i];
+            for (int i = 0; i < System.Math.Min(node1Path.Count, node2Path.Count); i++) {
+                if (node1Path[i].Index < node2Path[i].Index) {
+                    firstNode = node1Path[i];
                     return true;
-                } else if (list1[i].Index > list2[i].Index) {
-                    firstNode = list1[i];
+                } else if (node1Path[i].Index > node2Path[i].Index) {
+                    firstNode = node1Path[i];
                     return false;
                 }
             }
