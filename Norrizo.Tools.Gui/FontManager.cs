@@ -36,11 +36,11 @@ namespace Norrizo.Tools.Gui
             if (!(obj is FontIndexer))
                 return false;
 
-            FontIndexer o = (FontIndexer)obj;
+            FontIndexer other = (FontIndexer)obj;
 
-            return ((fontFamilyName == o.fontFamilyName) &&
-                (fontSize == o.fontSize) &&
-                (object.Equals(fontStyle, o.fontStyle)));
+            return ((fontFamilyName == other.fontFamilyName) &&
+                (fontSize == other.fontSize) &&
+                (object.Equals(fontStyle, other.fontStyle)));
         }
 
         //-------------------------------------------------------------------
