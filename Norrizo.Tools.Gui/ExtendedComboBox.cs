@@ -417,12 +417,12 @@ namespace Norrizo.Tools.Gui
 
             foreach (Object o in Items)
             {
-                IComboBoxItem castedO = o as IComboBoxItem;
+                IComboBoxItem castedItem = o as IComboBoxItem;
 
                 // Icon width is added for every non-null item, whether or not it has an icon.
                 int width = measureTextWidthInComboBox(o.ToString(), (o != null));
 
-                if ((castedO != null) && (castedO.IsOutOfFilter))
+                if ((castedItem != null) && (castedItem.IsOutOfFilter))
                 {
                     width += TextRenderer.
                         MeasureText("[" + Properties.Resources.OutOfFilter + "]",
