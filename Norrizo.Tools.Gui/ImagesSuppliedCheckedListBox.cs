@@ -114,9 +114,9 @@ namespace Norrizo.Tools.Gui
 					e.Graphics.DrawString(Items[e.Index].ToString(), e.Font, BrushManager.GetBrush(e.ForeColor), rb.Left, rb.Top);
 				}
 			}
-			catch(Exception x)
+			catch(Exception ex)
 			{
-				SimpleMessageForm.Show(FindForm(), x);
+				SimpleMessageForm.Show(FindForm(), ex);
 			}
 		}
 
