@@ -86,8 +86,8 @@ namespace Norrizo.Tools.Gui {
 			// on the left, between and on the right, two 90-wide buttons give 198, with the second
 			// at 102.
 			this.Width = customButton1.Width + customButton2.Width + 18;
-			this.customButton1.Location = new Point(6, customButton1.Location.Y);
-			this.customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + 6, customButton2.Location.Y);
+			this.customButton1.Location = new Point(ButtonsCustom1.BetweenButtonsSpace, customButton1.Location.Y);
+			this.customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
 
 			this.parentForm = parentForm;
 			// Escape clicks the second button and Enter the first.

@@ -101,11 +101,11 @@ namespace Norrizo.Tools.Gui {
 			// Margins are 6 on the left, between buttons and on the right, so three 90-wide
 			// buttons give 294.
 			this.Width = customButton1.Width + customButton2.Width + customButton3.Width + 24;
-			this.customButton1.Location = new Point(6, customButton1.Location.Y);
+			this.customButton1.Location = new Point(ButtonsCustom1.BetweenButtonsSpace, customButton1.Location.Y);
 			// Each button starts 6 past the previous one's right edge. For 90-wide buttons that is
 			// 6, 102 and 198.
-			this.customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + 6, customButton2.Location.Y);
-			this.customButton3.Location = new Point(customButton2.Location.X + customButton2.Width + 6, customButton2.Location.Y);
+			this.customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
+			this.customButton3.Location = new Point(customButton2.Location.X + customButton2.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
 
 			this.parentForm = parentForm;
 			// Escape clicks the third button and Enter the first, so keyboard use also sets

@@ -41,11 +41,11 @@ namespace Norrizo.Tools.Gui
 			// Six pixels of margin before each of the four buttons and one after the last add 30;
 			// four 90-pixel buttons give a width of 390.
 			this.Width = customButton1.Width + customButton2.Width + customButton3.Width + customButton4.Width + 30;
-			customButton1.Location = new Point(6 ,customButton1.Location.Y);
+			customButton1.Location = new Point(ButtonsCustom1.BetweenButtonsSpace ,customButton1.Location.Y);
 			// Each button starts six pixels past the right edge of the one before it.
-			customButton2.Location = new Point( customButton1.Location.X + customButton1.Width + 6 ,customButton2.Location.Y);
-			customButton3.Location = new Point( customButton2.Location.X + customButton2.Width + 6 ,customButton2.Location.Y);
-			customButton4.Location = new Point( customButton3.Location.X + customButton3.Width + 6 ,customButton2.Location.Y);
+			customButton2.Location = new Point( customButton1.Location.X + customButton1.Width + ButtonsCustom1.BetweenButtonsSpace ,customButton2.Location.Y);
+			customButton3.Location = new Point( customButton2.Location.X + customButton2.Width + ButtonsCustom1.BetweenButtonsSpace ,customButton2.Location.Y);
+			customButton4.Location = new Point( customButton3.Location.X + customButton3.Width + ButtonsCustom1.BetweenButtonsSpace ,customButton2.Location.Y);
 
 			this.parentForm = parentForm;
 			// Escape presses the fourth button and Enter the first; parentForm must not be null.

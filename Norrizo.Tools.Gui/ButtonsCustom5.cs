@@ -85,11 +85,11 @@ namespace Norrizo.Tools.Gui
 			this.Width = customButton1.Width + customButton2.Width + customButton3.Width + customButton4.Width + customButton5.Width + 36;
 			// Buttons are placed left to right, each 6 pixels after the previous right edge. With
 			// 90-pixel buttons, X is 6, 102, 198, 294, 390.
-			customButton1.Location = new Point(6, customButton1.Location.Y);
-			customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + 6, customButton2.Location.Y);
-			customButton3.Location = new Point(customButton2.Location.X + customButton2.Width + 6, customButton2.Location.Y);
-			customButton4.Location = new Point(customButton3.Location.X + customButton3.Width + 6, customButton2.Location.Y);
-			customButton5.Location = new Point(customButton4.Location.X + customButton4.Width + 6, customButton2.Location.Y);
+			customButton1.Location = new Point(ButtonsCustom1.BetweenButtonsSpace, customButton1.Location.Y);
+			customButton2.Location = new Point(customButton1.Location.X + customButton1.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
+			customButton3.Location = new Point(customButton2.Location.X + customButton2.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
+			customButton4.Location = new Point(customButton3.Location.X + customButton3.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
+			customButton5.Location = new Point(customButton4.Location.X + customButton4.Width + ButtonsCustom1.BetweenButtonsSpace, customButton2.Location.Y);
 			this.parentForm = parentForm;
 			// Escape clicks button 5 and Enter clicks button 1, so keyboard closes give Custom5 or
 			// Custom1.
