@@ -160,12 +160,12 @@ namespace Norrizo.Tools.Gui
 			// do the same with the DsetaError resources.
 			switch(level)
 			{
-				case MessageFormLevel.Question: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelQuestion;
-				case MessageFormLevel.Info: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelInformation;
-				case MessageFormLevel.Warning: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelWarning;
-				case MessageFormLevel.DsetaError: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelError;
-				case MessageFormLevel.CodeError: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelInternalError;
-				default: return (string)Norrizo.Tools.Gui.Properties.Resources.InformationLevelError;
+				case MessageFormLevel.Question: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelQuestion;
+				case MessageFormLevel.Info: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelInformation;
+				case MessageFormLevel.Warning: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelWarning;
+				case MessageFormLevel.DsetaError: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelError;
+				case MessageFormLevel.CodeError: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelInternalError;
+				default: return Norrizo.Tools.Gui.Properties.Resources.InformationLevelError;
 			}
 		}
 
