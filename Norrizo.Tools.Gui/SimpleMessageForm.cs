@@ -38,8 +38,7 @@ namespace Norrizo.Tools.Gui
 			InitializeComponent();
 
 			// The form itself is passed as parent to the buttons control it will host.
-			IMessageFormButtonsControl control = GetCorrespondingControl(this, buttons);
-			init(title, message, details, level, control);
+			init(title, message, details, level, GetCorrespondingControl(this, buttons));
 		}
 
 		private SimpleMessageForm(string title, string message, string details, MessageFormLevel level, CustomButtons buttons)
@@ -49,8 +48,7 @@ namespace Norrizo.Tools.Gui
 			//
 			InitializeComponent();
 
-			IMessageFormButtonsControl control = GetCorrespondingControl(this, buttons);
-			init(title, message, details, level, control);
+			init(title, message, details, level, GetCorrespondingControl(this, buttons));
 		}
 
 		private void init(string title, string message, string details, MessageFormLevel level, IMessageFormButtonsControl buttonsControl)
@@ -224,8 +222,7 @@ namespace Norrizo.Tools.Gui
 			// boxed result is unboxed back to MessageFormDialogResult.
 			if(InvokeRequired)
 			{
-				SimpleMessageForm.DisplayDelegate dsp = new DisplayDelegate(protectedDisplay);
-				return (MessageFormDialogResult)this.Invoke(dsp, new Object[]{parentForm});
+				return (MessageFormDialogResult)this.Invoke(new DisplayDelegate(protectedDisplay), new Object[]{parentForm});
 			}
 
 			try
