@@ -79,7 +79,7 @@ namespace Norrizo.Tools.Gui
 
                 // open document, show it, go to line
 
-                EnvDTE.Window w = vsIde.ItemOperations.OpenFile(filename,
+                vsIde.ItemOperations.OpenFile(filename,
                     EnvDTE.Constants.vsViewKindTextView);
 
                 EnvDTE.TextSelection selection = vsIde.ActiveDocument.Selection as EnvDTE.TextSelection;
@@ -92,8 +92,7 @@ namespace Norrizo.Tools.Gui
                 {
                     // If the IDE cannot be used, the file is opened with its associated program;
                     // line number is lost.
-                    ProcessStartInfo si = new ProcessStartInfo(filename);
-                    Process.Start(si);
+                    Process.Start(new ProcessStartInfo(filename));
                 }
                 catch (Exception e)
                 {
