@@ -142,8 +142,8 @@ namespace Norrizo.Tools.Gui
             string msg;
             if (args is ProgressionInformationsEventArgs)
             {
-                ProgressionInformationsEventArgs e = (ProgressionInformationsEventArgs)args;
-                msg = e.Message;
+                ProgressionInformationsEventArgs progressionInformationsEventArgs = (ProgressionInformationsEventArgs)args;
+                msg = progressionInformationsEventArgs.Message;
             }
             else
                 msg = args.ToString();
