@@ -177,34 +177,34 @@ namespace Norrizo.Tools.Gui
 				throw new ArgumentException("Row not found");
 			}
 
-			LinkedListNode<MultiResizableControlRow> middle = linkedRows.Find(startRow);
+			LinkedListNode<MultiResizableControlRow> startNode = linkedRows.Find(startRow);
 
 			// Already directly after the start row, so nothing is moved.
-			if (middle.Next != null && middle.Next.Value == selectedRow)
+			if (startNode.Next != null && startNode.Next.Value == selectedRow)
 			{
 				return;
 			}
 
-			LinkedListNode<MultiResizableControlRow> rows_to_move_selected = linkedRows.Find(selectedRow);
+			LinkedListNode<MultiResizableControlRow> selectedNode = linkedRows.Find(selectedRow);
 
 
 			SplitContainer startContainer = rows[startRow];
 			SplitContainer nextContainerStart = null;
-			if (middle.Next != null)
+			if (startNode.Next != null)
 			{
-				nextContainerStart = rows[middle.Next.Value];
+				nextContainerStart = rows[startNode.Next.Value];
 			}
 			SplitContainer previousContainerSelected = null;
-			if (rows_to_move_selected.Previous != null)
+			if (selectedNode.Previous != null)
 			{
-				previousContainerSelected = rows[rows_to_move_selected.Previous.Value];
+				previousContainerSelected = rows[selectedNode.Previous.Value];
 			}
 
 			SplitContainer selectedContainer = rows[selectedRow];
 			SplitContainer nextContainerSelected = null;
-			if (rows_to_move_selected.Next != null)
+			if (selectedNode.Next != null)
 			{
-				nextContainerSelected = rows[rows_to_move_selected.Next.Value];
+				nextContainerSelected = rows[selectedNode.Next.Value];
 			}
 
 			// Unhook the chosen row, and the chain after it, from three places: the start row's
@@ -256,7 +256,7 @@ namespace Norrizo.Tools.Gui
 			// The linked list must match the nested container order, because getPreviousRow,
 			// getNextRow and RemoveRow rely on it to rewire parents.
 			linkedRows.Remove(selectedRow);
-			linkedRows.AddAfter(middle, selectedRow);
+			linkedRows.AddAfter(startNode, selectedRow);
 
 			// The tail may have changed, so AddRow appends to the last listed row.
 			currentSplitContainer = rows[linkedRows.Last.Value];
@@ -274,26 +274,26 @@ namespace Norrizo.Tools.Gui
 
 		private void removeSlaveRows(IEnumerable<Control> masterControls)
 		{
-			foreach (Control cp in masterControls)
+			foreach (Control masterControl in masterControls)
 			{
 				// A removed control is also dropped from the slaves of its master, so no master
 				// still lists a control that no row holds.
 				foreach (IndexedCollection<Control> slaveControls in dependencies.Values)
 				{
-					slaveControls.Remove(cp);
+					slaveControls.Remove(masterControl);
 				}
-				if (dependencies.ContainsKey(cp))
+				if (dependencies.ContainsKey(masterControl))
 				{
 					// Iterate over a copy, because RemoveRow recurses into removeSlaveRows and can
 					// change the dependency sets while this loop runs.
-					foreach (Control controlToRemove in new List<Control>(dependencies[cp]))
+					foreach (Control controlToRemove in new List<Control>(dependencies[masterControl]))
 					{
 						MultiResizableControlRow row = GetRow(controlToRemove);
 						RemoveRow(row);
 					}
 					// Unsubscribe only after the slave rows are gone. removeDependency looks the
 					// master row up again, and a null row skips the unsubscribe.
-					removeDependency(cp);
+					removeDependency(masterControl);
 				}
 			}
 		}
