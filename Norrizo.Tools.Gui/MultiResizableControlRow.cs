@@ -126,7 +126,7 @@ namespace Norrizo.Tools.Gui
             splitContainer.SplitterMoved += splitContainer_SplitterMoved;
             splitContainer.Tag = control;
 
-            LinkedListNode<Control> node = this.linkedControls.AddLast(control);
+            this.linkedControls.AddLast(control);
 
             this.allControls.Add(control, splitContainer);
 

@@ -63,7 +63,7 @@ namespace Norrizo.Tools.Gui
 
 			///make some local references to RowPanel
 			rows.Add(row, splitContainer);
-			LinkedListNode<MultiResizableControlRow> currentNode = linkedRows.AddLast(row);
+			linkedRows.AddLast(row);
 
 			// Rows form a chain of nested SplitContainers. The first row sits in this panel and
 			// each later row sits in the previous tail's Panel2.
