@@ -18,7 +18,7 @@ namespace QuoteEvaluation
 			XmlDocument xmlDocumentQuoteEvaluationReply
 			) : base(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply)
 		{
-			leg = (LegBasis) this.i;
+			leg = (LegBasis) this.elementaryLeg;
 		}
 
 		public override void EvaluationReply (FinancialToolBox financialToolBox)

@@ -3,11 +3,11 @@ using System.Xml;
 namespace QuoteEvaluation
 {
 	/// <summary>
-	/// Quote with exactly one leg; i is that leg and carries the pricing.
+	/// Quote with exactly one leg; elementaryLeg is that leg and carries the pricing.
 	/// </summary>
 	public abstract class QuoteElementary : Quote
 	{
-		protected Leg i;
+		protected Leg elementaryLeg;
 
 		internal QuoteElementary (
 			QuoteInfo info,
@@ -18,21 +18,21 @@ namespace QuoteEvaluation
 			XmlDocument xmlDocumentQuoteEvaluationReply
 			) : base(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply)
 		{
-			i = legs[0];
+			elementaryLeg = legs[0];
 		}
 
 		public override void EvaluationReply(FinancialToolBox financialToolBox)
 		{
 			base.EvaluationReply(financialToolBox);
-			i.ComputeGreeks(financialToolBox);
-			i.AppendGreeksAsLegItemXmlNodes();
+			elementaryLeg.ComputeGreeks(financialToolBox);
+			elementaryLeg.AppendGreeksAsLegItemXmlNodes();
 		}
 
 		protected override void cleanXmlDocumentQuoteEvaluationReply ()
 		{
-			i.RemoveUnnecessaryLegItemsNamed();
+			elementaryLeg.RemoveUnnecessaryLegItemsNamed();
 			// After cleanup the leg's node is cloned as the Leg0 node.
-			i.CloneThisLegXmlNodeAsLeg0XmlNode();
+			elementaryLeg.CloneThisLegXmlNodeAsLeg0XmlNode();
 		}
 	}
 }

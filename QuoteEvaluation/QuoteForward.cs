@@ -18,7 +18,7 @@ namespace QuoteEvaluation
 			XmlDocument xmlDocumentQuoteEvaluationReply
 			) : base(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply)
 		{
-			leg = (LegForward) this.i;
+			leg = (LegForward) this.elementaryLeg;
 		}
 
 		public override void EvaluationReply (FinancialToolBox financialToolBox)

@@ -12,9 +12,9 @@ namespace QuoteEvaluation
 		internal QuoteOptionVanilla(QuoteInfo info, Underlying underlying, Reference reference, TradingInterest[] tradingInterests, Leg[] legs, XmlDocument xmlDocumentQuoteEvaluationReply):
 			base(info, underlying, reference, tradingInterests, legs, xmlDocumentQuoteEvaluationReply)
 		{
-			// The base constructor has already stored the leg in i; the cast throws
+			// The base constructor has already stored the leg in elementaryLeg; the cast throws
 			// InvalidCastException if that leg is not a LegOptionVanilla.
-			leg = (LegOptionVanilla)i;
+			leg = (LegOptionVanilla)elementaryLeg;
 		}
 
 		public override void EvaluationReply(FinancialToolBox financialToolBox)

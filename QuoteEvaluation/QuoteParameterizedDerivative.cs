@@ -25,9 +25,9 @@ namespace QuoteEvaluation
 		/// <param name="price">Premium passed unchanged to the <see cref="FinancialToolBox"/>.</param>
 		protected override Items evaluateTradingInterest(FinancialToolBox financialToolBox, double price)
 		{
-			// Throws InvalidCastException if the leg held in i is not a
+			// Throws InvalidCastException if the leg held in elementaryLeg is not a
 			// LegParameterizedDerivative.
-			LegParameterizedDerivative legParameterizedDerivative = (LegParameterizedDerivative) this.i;
+			LegParameterizedDerivative legParameterizedDerivative = (LegParameterizedDerivative) this.elementaryLeg;
 			// No percent conversion is done here, unlike the vanilla option: the toolbox receives
 			// the premium exactly as quoted.
 			return financialToolBox.ImpliedValuationParameterOfParameterizedDerivative(

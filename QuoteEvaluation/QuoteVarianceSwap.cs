@@ -25,8 +25,8 @@ namespace QuoteEvaluation
 		/// <param name="price">Market price level of the variance swap.</param>
 		protected override Items evaluateTradingInterest(FinancialToolBox financialToolBox, double price)
 		{
-			// Throws InvalidCastException if the leg held in i is not a LegVarianceSwap.
-			LegVarianceSwap legVarianceSwap = (LegVarianceSwap) this.i;
+			// Throws InvalidCastException if the leg held in elementaryLeg is not a LegVarianceSwap.
+			LegVarianceSwap legVarianceSwap = (LegVarianceSwap) this.elementaryLeg;
 
 			// The price is sent as the variance swap market price level, with no percent or spot
 			// conversion.
