@@ -231,19 +231,19 @@ namespace Pricing_Bank
 		private static double cumulativeNormal(double x)
 		{
 			double xAbs = Math.Abs(x);
-			double c = 0d;
+			double tail = 0d;
 			if (xAbs <= 37d)
 			{
-				double e = Math.Exp(-xAbs * xAbs / 2d);
+				double exponential = Math.Exp(-xAbs * xAbs / 2d);
 				if (xAbs < 7.07106781186547)
 				{
-					double b = ((((((3.52624965998911E-02 * xAbs + 0.700383064443688) * xAbs + 6.37396220353165) * xAbs + 33.912866078383) * xAbs + 112.079291497871) * xAbs + 221.213596169931) * xAbs + 220.206867912376);
-					c = e * b / (((((((8.83883476483184E-02 * xAbs + 1.75566716318264) * xAbs + 16.064177579207) * xAbs + 86.7807322029461) * xAbs + 296.564248779674) * xAbs + 637.333633378831) * xAbs + 793.826512519948) * xAbs + 440.413735824752);
+					double numerator = ((((((3.52624965998911E-02 * xAbs + 0.700383064443688) * xAbs + 6.37396220353165) * xAbs + 33.912866078383) * xAbs + 112.079291497871) * xAbs + 221.213596169931) * xAbs + 220.206867912376);
+					tail = exponential * numerator / (((((((8.83883476483184E-02 * xAbs + 1.75566716318264) * xAbs + 16.064177579207) * xAbs + 86.7807322029461) * xAbs + 296.564248779674) * xAbs + 637.333633378831) * xAbs + 793.826512519948) * xAbs + 440.413735824752);
 				}
 				else
-					c = e / (xAbs + 1d / (xAbs + 2d / (xAbs + 3d / (xAbs + 4d / (xAbs + 0.65))))) / 2.506628274631;
+					tail = exponential / (xAbs + 1d / (xAbs + 2d / (xAbs + 3d / (xAbs + 4d / (xAbs + 0.65))))) / 2.506628274631;
 			}
-			return x > 0d ? 1d - c : c;
+			return x > 0d ? 1d - tail : tail;
 		}
 
 		private static double normalDensity(double x)

@@ -36,17 +36,17 @@ namespace QuoteEvaluation
 		protected override Items evaluateTradingInterest(FinancialToolBox financialToolBox, double price)
 		{
 			LegOptionVanilla legOptionVanilla = this.leg;
-			double p;
+			double premium;
 			// A percent premium is turned into points of the cash spot: 2.5 with a spot of 4000
 			// gives 2.5 * 4000 / 100 = 100.
-			if (legOptionVanilla.IsPercent) p = price * this.reference.GetCashSpot() / 100; else p = price;
+			if (legOptionVanilla.IsPercent) premium = price * this.reference.GetCashSpot() / 100; else premium = price;
 
 			return financialToolBox.ImpliedVolatilityOfOptionVanilla(
 					legOptionVanilla.DerivativeClassPricerCode,
 					legOptionVanilla.DerivativeTypePricerCode, 
 					legOptionVanilla.ExpiryDate, 
 					legOptionVanilla.Strike,
-					p, 
+					premium, 
 					this.reference,
 					this.underlying
 			);

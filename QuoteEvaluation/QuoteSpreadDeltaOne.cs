@@ -40,16 +40,16 @@ namespace QuoteEvaluation
 			GreeksGeneric greeksFuture = financialToolBox.GreeksOfFutureSpreadBasedOnReferenceFutureSpot(legDeltaOne1.Greeks, legDeltaOne2.Greeks);
 			foreach (Greek greekFuture in greeksFuture)
 			{
-				Greek d = null;
+				Greek matchingGreek = null;
 				foreach (Greek greekTemp in this.legSumProduct.greeks)
 				{
 					if (greekFuture.Name == greekTemp.Name)
 					{
-						d = greekTemp;
+						matchingGreek = greekTemp;
 						break;
 					}
 				}
-				if (d == null)
+				if (matchingGreek == null)
 					throw new Exception
 					(
 						""+
@@ -59,8 +59,8 @@ namespace QuoteEvaluation
 					);
 				// Only the value is replaced; the name and format of the existing leg Greek are
 				// kept.
-				d.Value = greekFuture.Value;
-				this.legSumProduct.ModifyValueOfGreekNamed(d.Name, d.Value, d.Format);
+				matchingGreek.Value = greekFuture.Value;
+				this.legSumProduct.ModifyValueOfGreekNamed(matchingGreek.Name, matchingGreek.Value, matchingGreek.Format);
 			}
 
 			// Reads the Repo Greek after the spread override, so the fair value is the spread

@@ -49,9 +49,9 @@ namespace QuoteEvaluation
 					"Unable to find the XmlNode selected by the path: '"+xql+"' " +
 					"inside the provided XmlNode: '"+xmlNode.OuterXml+"'."
 				);
-			string s = xmlNodeOfValue.Value;
+			string text = xmlNodeOfValue.Value;
 			// The match is case-sensitive: "true" or "1" throws.
-			switch(s)
+			switch(text)
 			{
 			case "True": return true;
 			case "False": return false;
@@ -59,7 +59,7 @@ namespace QuoteEvaluation
 				throw new Exception
 					(
 					""+
-					"Unable to convert: '"+s+"' into a valid 'bool' " +
+					"Unable to convert: '"+text+"' into a valid 'bool' " +
 					"inside the XmlNode selected the path: '"+xql+"' "+
 					"inside the provided XmlNode: '"+xmlNode.OuterXml+"'."
 					);
@@ -81,19 +81,19 @@ namespace QuoteEvaluation
 					"Unable to find the XmlNode selected by the path: '"+xql+"'" +
 					"inside the provided XmlNode:'"+xmlNode.OuterXml+"'."
 				);
-			string s = xmlNodeOfValue.Value;
+			string text = xmlNodeOfValue.Value;
 			// "NaN" is accepted literally so unset values round-trip; other text is parsed with
 			// invariant culture, so "1.5" is valid and "1,5" is read by NumberStyles.Number as the
 			// grouped integer 15.
-			if (s.Equals("NaN")) return double.NaN;
-			if (!double.TryParse(s, NumberStyles.Number, NumberFormatInfo.InvariantInfo, out double d)) throw new Exception
+			if (text.Equals("NaN")) return double.NaN;
+			if (!double.TryParse(text, NumberStyles.Number, NumberFormatInfo.InvariantInfo, out double value)) throw new Exception
 				(
 					""+
-					"Unable to convert: '"+s+"' into a valid double " +
+					"Unable to convert: '"+text+"' into a valid double " +
 					"inside the XmlNode selected the path: '"+xql+"'" +
 					"inside the provided XmlNode:'"+xmlNode.OuterXml+"'."
 				);
-			return d;
+			return value;
 		}
 
 		public static DateTime ExtractDateTime(XmlNode xmlNode, string xql)
@@ -105,19 +105,19 @@ namespace QuoteEvaluation
 					"Unable to find the XmlNode selected by the path: '"+xql+"' " +
 					"inside the provided XmlNode: '"+xmlNode.OuterXml+"'."
 				);
-			string s = xmlNodeOfValue.Value;
+			string text = xmlNodeOfValue.Value;
 			try
 			{
 				// DateTime.Parse uses the current culture, so a date such as 03/04 depends on the
 				// machine settings.
-				return DateTime.Parse(s);
+				return DateTime.Parse(text);
 			}
 			catch
 			{
 				throw new Exception
 					(
 					""+
-					"Unable to convert: '"+s+"' into a valid DateTime " +
+					"Unable to convert: '"+text+"' into a valid DateTime " +
 					"inside the XmlNode selected the path: '"+xql+"'\n\n" +
 					"inside the provided XmlNode: '"+xmlNode.OuterXml+"'."
 					);
