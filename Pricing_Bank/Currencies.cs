@@ -25,11 +25,11 @@ namespace Pricing_Bank
 		}
 		internal double DiscountFactor(DateTime expiryDate)
 		{
-			double date1 = expiryDate.ToOADate();
-			double date2 = DateTime.Today.ToOADate();
+			double expiryDay = expiryDate.ToOADate();
+			double today = DateTime.Today.ToOADate();
 			// The discount factor compounds a fixed daily rate over calendar days: 30 days ahead
 			// gives 1/1.0001111^30, about 0.99667; past dates give a value above 1.
-			return 1/Math.Pow(1.0001111111111111111111111111111, (date1-date2));
+			return 1/Math.Pow(1.0001111111111111111111111111111, (expiryDay-today));
 		}
 	}
 

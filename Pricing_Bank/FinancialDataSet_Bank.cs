@@ -17,26 +17,26 @@ namespace Pricing_Bank
             base.InitializeIt();
 
             DataTable dataTable;
-            DataColumn c1, c2;	 
+            DataColumn codeColumn, expiryDateColumn;	 
 
             // UnderlyingFutureBasis dataTable
             dataTable = addTableToDataSet("UnderlyingFutureBasis");
-            c1 = addColumnToTable_String(dataTable, "Code", 64);
-            c2 = addColumnToTable_DateTime(dataTable, "ExpiryDate", DateTime.MinValue);
+            codeColumn = addColumnToTable_String(dataTable, "Code", 64);
+            expiryDateColumn = addColumnToTable_DateTime(dataTable, "ExpiryDate", DateTime.MinValue);
             addColumnToTable_Double(dataTable, "MarketBasis", double.NaN);
             // Code plus ExpiryDate is the key, so each underlying has at most one basis row per
             // expiry.
-            setPrimaryKeyToTable(dataTable, new DataColumn[] { c1, c2 });
+            setPrimaryKeyToTable(dataTable, new DataColumn[] { codeColumn, expiryDateColumn });
 
             // UnderlyingExtension dataTable: what the toolbox reads per underlying, in percents a
             // year but the spot
             dataTable = addTableToDataSet("UnderlyingExtension");
-            c1 = addColumnToTable_String(dataTable, "Code", 64);
+            codeColumn = addColumnToTable_String(dataTable, "Code", 64);
             addColumnToTable_Double(dataTable, "Spot", double.NaN);
             addColumnToTable_Double(dataTable, "Volatility", double.NaN);
             addColumnToTable_Double(dataTable, "Repo", 0d);
             addColumnToTable_Double(dataTable, "Dividend", 0d);
-            setPrimaryKeyToTable(dataTable, new DataColumn[] { c1 });
+            setPrimaryKeyToTable(dataTable, new DataColumn[] { codeColumn });
         }
 
         /// <summary>

@@ -302,7 +302,7 @@ namespace QuoteEvaluation
 			, string headerOfTheDayCountGreek
 			, double valueOfTheDayCountGreek
 			, string formatOfTheDayCountGreek
-			, int positionOfTheCountGreek
+			, int positionOfTheDayCountGreek
 			)
 			: base(headerOfTheFairValueGreek)
 		{
@@ -313,7 +313,7 @@ namespace QuoteEvaluation
 			// Repo does not participate in the sum product; price and day count do.
 			Greek greekRepo = new Greek(headerOfTheRepoGreek, valueOfTheRepoGreek, formatOfTheRepoGreek, false, positionOfTheRepoGreek);
 			Greek greekPrice = new Greek(headerOfThePriceGreek, valueOfThePriceGreek, formatOfThePriceGreek, true, positionOfThePriceGreek);
-			Greek greekDayCount = new Greek(headerOfTheDayCountGreek, valueOfTheDayCountGreek, formatOfTheDayCountGreek, true, positionOfTheCountGreek);
+			Greek greekDayCount = new Greek(headerOfTheDayCountGreek, valueOfTheDayCountGreek, formatOfTheDayCountGreek, true, positionOfTheDayCountGreek);
 
 			greeks.Add(greekRepo);
 			greeks.Add(greekPrice);

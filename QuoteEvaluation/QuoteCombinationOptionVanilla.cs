@@ -35,15 +35,15 @@ namespace QuoteEvaluation
 			if ( this.tradingInterests.Length > 0 )
 			{
 				combinationVolatilityAverage = 0d;
-				double legsMaximum = 0d;
+				double legsCount = 0d;
 				foreach ( LegOptionVanilla leg in legs )
 				{
 					combinationVolatilityAverage += leg.Volatility;
-					legsMaximum += 1d;
+					legsCount += 1d;
 				}
 				// Plain mean of leg volatilities, e.g. 20 and 30 give 25 as the Newton starting
 				// point.
-				combinationVolatilityAverage /= legsMaximum;
+				combinationVolatilityAverage /= legsCount;
 				double[] combinationPremiumVegaAtVolatilityAverage = this.combinationPremiumVegaAtVolatilityAverage(financialToolBox, combinationVolatilityAverage);
 				combinationPremiumAtVolatilityAverage = combinationPremiumVegaAtVolatilityAverage[0];
 				combinationVegaAtVolatilityAverage = combinationPremiumVegaAtVolatilityAverage[1];

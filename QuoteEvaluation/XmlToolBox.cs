@@ -209,10 +209,10 @@ namespace QuoteEvaluation
 			string xql = "";
 			xql += xmlElementNameXmlNodeParent(xmlNodeParent);
 			xql += "[@Name='"+valueOfTheNameAttribute+"']";
-			XmlNode xmlNodeValueOfVenue = xmlNodeParent.SelectSingleNode(xql);
+			XmlNode xmlNodeOfNamedItem = xmlNodeParent.SelectSingleNode(xql);
 			// A missing item is ignored here, whereas CleanItemNamed throws.
-			if (xmlNodeValueOfVenue==null) return;
-			xmlNodeParent.RemoveChild(xmlNodeValueOfVenue);
+			if (xmlNodeOfNamedItem==null) return;
+			xmlNodeParent.RemoveChild(xmlNodeOfNamedItem);
 		}
 
 		/// <summary>
@@ -223,14 +223,14 @@ namespace QuoteEvaluation
 			string xql = "";
 			xql += xmlElementNameXmlNodeParent(xmlNodeParent);
 			xql += "[@Name='"+valueOfTheNameAttribute+"']";
-			XmlNode xmlNodeValueOfVenue = xmlNodeParent.SelectSingleNode(xql);
-			if (xmlNodeValueOfVenue==null) throw new Exception
+			XmlNode xmlNodeOfNamedItem = xmlNodeParent.SelectSingleNode(xql);
+			if (xmlNodeOfNamedItem==null) throw new Exception
 				(
 				""+
 				"Unable to find an Item named: '"+valueOfTheNameAttribute+"' in the " +
 				"following Xml message : '"+xmlNodeParent.OuterXml+"'."
 				);
-			((XmlElement)xmlNodeValueOfVenue).SetAttribute("Value", " ");
+			((XmlElement)xmlNodeOfNamedItem).SetAttribute("Value", " ");
 		}
 
 		// PRIVATE METHODS
