@@ -156,10 +156,8 @@ namespace QuoteEvaluation
 		/// </summary>
 		public void Add(string name, double value, string format, bool participatesToSumproduct, int position)
 		{
-			foreach (object _greek in greeks)
+			foreach (Greek greek in greeks)
 			{
-				Greek greek = (Greek)_greek;
-
 				if (greek.Position == position)
 				{
 					throw new Exception("Two greeks have been added in spefifying the same position.");
@@ -221,7 +219,7 @@ namespace QuoteEvaluation
 			{
 				if (greek.Name == name)
 				{
-					return (double)greek.Value;
+					return greek.Value;
 				}
 			}
 
