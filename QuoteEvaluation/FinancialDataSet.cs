@@ -165,9 +165,7 @@ namespace QuoteEvaluation
 
 		protected DataRow pointToDataRowByKeyOrCreateIt(DataTable dataTable, Object key)
 		{
-			Object[] keys = new Object[] {key}; 
-
-			return pointToDataRowByKeysOrCreateIt(dataTable, keys);
+			return pointToDataRowByKeysOrCreateIt(dataTable, new Object[] {key});
 		}
 
 		/// <summary>

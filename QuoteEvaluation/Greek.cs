@@ -146,8 +146,7 @@ namespace QuoteEvaluation
 		/// </summary>
 		public void Add(string name, double value, string format, bool participatesToSumproduct)
 		{
-			Greek greek = new Greek(name, value, format, participatesToSumproduct);
-			greeks.Add(greek);
+			greeks.Add(new Greek(name, value, format, participatesToSumproduct));
 		}
 
 		/// <summary>

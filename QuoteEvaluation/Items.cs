@@ -19,9 +19,7 @@ namespace QuoteEvaluation
 		public Items(string name, double value, string format)
 		{
 			items = new System.Collections.ArrayList();
-			Item oItem = new Item(name, value, format);
-
-			items.Add(oItem);
+			items.Add(new Item(name, value, format));
 		}
 
 		
@@ -47,9 +45,7 @@ namespace QuoteEvaluation
 		/// </summary>
 		public void Add(string name, double value, string format)
 		{
-			Item oItem = new Item(name, value, format);
-
-			items.Add(oItem);
+			items.Add(new Item(name, value, format));
 		}
 
 		#region IEnumerable Members

@@ -96,8 +96,7 @@ namespace QuoteEvaluation
 			TradingInterest[] tradingInterests = new TradingInterest[tradingInterestsLength];
 			for ( int tradingInterestIndex = 0; tradingInterestIndex < tradingInterestsLength; tradingInterestIndex++ )
 			{
-				TradingInterest tradingInterest = new TradingInterest(xmlNodeListTradingInterests[tradingInterestIndex]);
-				tradingInterests[tradingInterestIndex] = tradingInterest;
+				tradingInterests[tradingInterestIndex] = new TradingInterest(xmlNodeListTradingInterests[tradingInterestIndex]);
 			}
 			XmlNodeList xmlNodeListLegs = xmlNodeLegs.ChildNodes;
 			int legsLength = xmlNodeListLegs.Count;
@@ -105,8 +104,7 @@ namespace QuoteEvaluation
 			for ( int legIndex = 0; legIndex < legsLength; legIndex++ )
 			{
 				// Legs are built after the reference and underlying because Leg.New takes both.
-				Leg leg = Leg.New(xmlNodeListLegs[legIndex], reference, underlying);
-				legs[legIndex] = leg;
+				legs[legIndex] = Leg.New(xmlNodeListLegs[legIndex], reference, underlying);
 			}
 			string infoCannotBeEvaluated = "The Quote '" + info.QuoteId + "' can not evaluated: ";
 			bool quoteIsEvaluatable = false;

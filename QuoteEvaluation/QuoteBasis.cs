@@ -39,8 +39,7 @@ namespace QuoteEvaluation
 			double price
 			)
 		{
-			LegBasis basis = leg;
-			return financialToolBox.ImpliedRepoOfFutureBasis(basis.Price, basis.Repo, basis.DayCount, price, reference);
+			return financialToolBox.ImpliedRepoOfFutureBasis(leg.Price, leg.Repo, leg.DayCount, price, reference);
 		}
 	}
 }

@@ -164,10 +164,7 @@ namespace QuoteEvaluation
 
 			foreach (Greek greek in greeks)
 			{
-				QuoteLegSumproductGreek quoteLegSumproductGreek =
-					new QuoteLegSumproductGreek(greek.Name, greek.Format, greek.ParticipatesToSumproduct);
-
-				this.greeks.Add(quoteLegSumproductGreek);
+				this.greeks.Add(new QuoteLegSumproductGreek(greek.Name, greek.Format, greek.ParticipatesToSumproduct));
 			}
 		}
 

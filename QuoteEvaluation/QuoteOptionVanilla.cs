@@ -35,17 +35,16 @@ namespace QuoteEvaluation
 		/// <param name="price">Premium as a point or a percentage of the cash spot depending on the value of <see cref="LegOptionVanilla.IsPercent"/>.</param>
 		protected override Items evaluateTradingInterest(FinancialToolBox financialToolBox, double price)
 		{
-			LegOptionVanilla legOptionVanilla = this.leg;
 			double premium;
 			// A percent premium is turned into points of the cash spot: 2.5 with a spot of 4000
 			// gives 2.5 * 4000 / 100 = 100.
-			if (legOptionVanilla.IsPercent) premium = price * this.reference.GetCashSpot() / 100; else premium = price;
+			if (this.leg.IsPercent) premium = price * this.reference.GetCashSpot() / 100; else premium = price;
 
 			return financialToolBox.ImpliedVolatilityOfOptionVanilla(
-					legOptionVanilla.DerivativeClassPricerCode,
-					legOptionVanilla.DerivativeTypePricerCode, 
-					legOptionVanilla.ExpiryDate, 
-					legOptionVanilla.Strike,
+					this.leg.DerivativeClassPricerCode,
+					this.leg.DerivativeTypePricerCode, 
+					this.leg.ExpiryDate, 
+					this.leg.Strike,
 					premium, 
 					this.reference,
 					this.underlying
