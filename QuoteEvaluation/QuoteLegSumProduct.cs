@@ -96,9 +96,9 @@ namespace QuoteEvaluation
 
 		internal void RemoveUnnecessaryLegItemsNamed()
 		{
-			XmlToolBox.RemoveItemNamed(this.xmlNode, "TELROLIXDerivativeClassCode");
-			XmlToolBox.RemoveItemNamed(this.xmlNode, "TELROLIXDerivativeTypeCode");
-			XmlToolBox.RemoveItemNamed(this.xmlNode, "IsPriceInPercent");
+			XmlToolBox.RemoveItemNamed(this.xmlNode, Leg.itemDerivativeClassCode);
+			XmlToolBox.RemoveItemNamed(this.xmlNode, Leg.itemDerivativeTypeCode);
+			XmlToolBox.RemoveItemNamed(this.xmlNode, Leg.itemIsPriceInPercent);
 		}
 
 		internal void CleanTheValueOfItemNamed(string name)
