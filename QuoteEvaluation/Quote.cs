@@ -421,8 +421,8 @@ namespace QuoteEvaluation
 			System.Collections.ArrayList strikes = new System.Collections.ArrayList();
 			// Only the first put and the first call seen per expiry are kept; later duplicates are
 			// ignored by the counts below. The SortedList keeps expiries in ascending order.
-			System.Collections.SortedList putsOrCallByExpiryDate = new System.Collections.SortedList();
-			System.Collections.SortedList callsOrPutByExpiryDate = new System.Collections.SortedList();
+			System.Collections.SortedList putsByExpiryDate = new System.Collections.SortedList();
+			System.Collections.SortedList callsByExpiryDate = new System.Collections.SortedList();
 			// The foreach casts each leg, so a non-vanilla leg throws.
 			foreach ( LegOptionVanilla optionVanillaLeg in vanillaOptionLegs )
 			{
@@ -442,13 +442,13 @@ namespace QuoteEvaluation
 					expiryDates.Add(optionVanillaLeg.ExpiryDate);
 				if ( optionVanillaLeg.DerivativeTypePricerCode == "P" )
 				{
-					if ( !putsOrCallByExpiryDate.ContainsKey(optionVanillaLeg.ExpiryDate) )
-						putsOrCallByExpiryDate.Add(optionVanillaLeg.ExpiryDate, optionVanillaLeg);
+					if ( !putsByExpiryDate.ContainsKey(optionVanillaLeg.ExpiryDate) )
+						putsByExpiryDate.Add(optionVanillaLeg.ExpiryDate, optionVanillaLeg);
 				}
 				else /* call */
 				{
-					if ( !callsOrPutByExpiryDate.ContainsKey(optionVanillaLeg.ExpiryDate) )
-						callsOrPutByExpiryDate.Add(optionVanillaLeg.ExpiryDate, optionVanillaLeg);
+					if ( !callsByExpiryDate.ContainsKey(optionVanillaLeg.ExpiryDate) )
+						callsByExpiryDate.Add(optionVanillaLeg.ExpiryDate, optionVanillaLeg);
 				}
 			}
 			/* A first jelly-roll main test */
@@ -457,19 +457,19 @@ namespace QuoteEvaluation
 				&&
 				strikes.Count <= 2
 				&&
-				callsOrPutByExpiryDate.Count == 2
+				callsByExpiryDate.Count == 2
 				&&
-				putsOrCallByExpiryDate.Count == 2
+				putsByExpiryDate.Count == 2
 				&&
-				((LegOptionVanilla) (putsOrCallByExpiryDate.GetByIndex(0))).Multiplier / ((LegOptionVanilla) putsOrCallByExpiryDate.GetByIndex(1)).Multiplier == -1d
+				((LegOptionVanilla) (putsByExpiryDate.GetByIndex(0))).Multiplier / ((LegOptionVanilla) putsByExpiryDate.GetByIndex(1)).Multiplier == -1d
 				&&
-				((LegOptionVanilla) (callsOrPutByExpiryDate.GetByIndex(0))).Multiplier / ((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(1)).Multiplier == -1d
+				((LegOptionVanilla) (callsByExpiryDate.GetByIndex(0))).Multiplier / ((LegOptionVanilla) callsByExpiryDate.GetByIndex(1)).Multiplier == -1d
 				&&
-				((LegOptionVanilla) callsOrPutByExpiryDate[expiryDates[0]]).Multiplier / ((LegOptionVanilla) putsOrCallByExpiryDate[expiryDates[0]]).Multiplier == -1d
+				((LegOptionVanilla) callsByExpiryDate[expiryDates[0]]).Multiplier / ((LegOptionVanilla) putsByExpiryDate[expiryDates[0]]).Multiplier == -1d
 				&&
-				((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(0)).Strike == ((LegOptionVanilla) putsOrCallByExpiryDate.GetByIndex(0)).Strike
+				((LegOptionVanilla) callsByExpiryDate.GetByIndex(0)).Strike == ((LegOptionVanilla) putsByExpiryDate.GetByIndex(0)).Strike
 				&&
-				((LegOptionVanilla) callsOrPutByExpiryDate.GetByIndex(1)).Strike == ((LegOptionVanilla) putsOrCallByExpiryDate.GetByIndex(1)).Strike
+				((LegOptionVanilla) callsByExpiryDate.GetByIndex(1)).Strike == ((LegOptionVanilla) putsByExpiryDate.GetByIndex(1)).Strike
 				)
 			{
 				// Expiries are ordered so that index 1 is always the nearer synthetic.
@@ -483,11 +483,11 @@ namespace QuoteEvaluation
 					ExpiryDate1 = (DateTime) expiryDates[1];
 					ExpiryDate2 = (DateTime) expiryDates[0];
 				}
-				Strike1 = ((LegOptionVanilla) callsOrPutByExpiryDate[ExpiryDate1]).Strike;
-				Strike2 = ((LegOptionVanilla) callsOrPutByExpiryDate[ExpiryDate2]).Strike;
+				Strike1 = ((LegOptionVanilla) callsByExpiryDate[ExpiryDate1]).Strike;
+				Strike2 = ((LegOptionVanilla) callsByExpiryDate[ExpiryDate2]).Strike;
 				// A positive put multiplier on the near expiry means the near synthetic (long put,
 				// short call) is sold.
-				if ( ((LegOptionVanilla) putsOrCallByExpiryDate[ExpiryDate1]).Multiplier > 0d )
+				if ( ((LegOptionVanilla) putsByExpiryDate[ExpiryDate1]).Multiplier > 0d )
 					IsFirstSyntheticSold = true;
 				else
 					IsFirstSyntheticSold = false;

@@ -58,22 +58,22 @@ namespace QuoteEvaluation
 
 			for (int j=0; j<this.greeks.Length; j++)
 			{
-				QuoteLegSumproductGreek greeksToContribute  = (QuoteLegSumproductGreek)this.greeks[j];
+				QuoteLegSumproductGreek sumProductGreek     = (QuoteLegSumproductGreek)this.greeks[j];
 				// A leg with fewer figures than the totals throws IndexOutOfRangeException here.
-				Greek legsGreeks                            = greeks[j];
+				Greek legGreek                              = greeks[j];
 
-				if (greeksToContribute.Name != legsGreeks.Name)
+				if (sumProductGreek.Name != legGreek.Name)
 				{
 					throw new Exception(
 						""
 						+ "Name mismatching between QuoteLegSumProduct and Leg : '"
-						+ greeksToContribute.Name + "' versus '"
-						+ legsGreeks.Name + "'.");
+						+ sumProductGreek.Name + "' versus '"
+						+ legGreek.Name + "'.");
 				}
 
-				if (greeksToContribute.ParticipatesToSumproduct == true)
+				if (sumProductGreek.ParticipatesToSumproduct == true)
 				{
-					greeksToContribute.Value += (legsGreeks.Value * leg.Multiplier);
+					sumProductGreek.Value += (legGreek.Value * leg.Multiplier);
 				}
 			}
 		}
