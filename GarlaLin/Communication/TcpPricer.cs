@@ -287,12 +287,12 @@ namespace GarlaLin.Communication
                 dataSize = receiveMessage(socket, 4) ?? dataSize;
 
                 int dataSizeInt = dataSize[0] + (dataSize[1] << 8) + (dataSize[2] << 16) + (dataSize[3] << 24);
-                byte[] buffer2 = receiveMessage(socket, dataSizeInt);
-                if (buffer2 == null)
+                byte[] replyBuffer = receiveMessage(socket, dataSizeInt);
+                if (replyBuffer == null)
                 {
                     throw new Exception("Pricer closed the connection before sending the whole reply.");
                 }
-                return encoding.GetString(buffer2);
+                return encoding.GetString(replyBuffer);
             }
             finally
             {
@@ -318,10 +318,10 @@ namespace GarlaLin.Communication
                     return;
                 throw new Exception("Pricer did not return any data");
             }
-            XmlDocument aaa = new XmlDocument();
+            XmlDocument xmlDocument = new XmlDocument();
             try
             {
-                aaa.LoadXml(receivedMessage);
+                xmlDocument.LoadXml(receivedMessage);
             }
             catch
             {
