@@ -132,13 +132,13 @@ namespace GarlaLin.BLL
                     {
                         foreach (QuoteId quote in product.quoteIds)
                         {
-                            XElement nnn = new XElement("QuoteId"
+                            XElement quoteIdElement = new XElement("QuoteId"
                                                             , new XElement("TradingInterests")
                                                             , new XElement("ReferenceItems")
                                                             , new XElement("LegItems")
                                             );
-                            quote.generateOutputXML(nnn);
-                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(nnn.CreateReader()));
+                            quote.generateOutputXML(quoteIdElement);
+                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(quoteIdElement.CreateReader()));
                         }
                     }
                 }
@@ -152,13 +152,13 @@ namespace GarlaLin.BLL
                     {
                         foreach (QuoteId quote in product.quoteIds)
                         {
-                            XElement nnn = new XElement("QuoteId"
+                            XElement quoteIdElement = new XElement("QuoteId"
                                                             , new XElement("TradingInterests")
                                                             , new XElement("ReferenceItems")
                                                             , new XElement("LegItems")
                                 );
-                            quote.generateOutputXML(nnn);
-                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(nnn.CreateReader()));
+                            quote.generateOutputXML(quoteIdElement);
+                            xmlResponse.DocumentElement.AppendChild(xmlResponse.ReadNode(quoteIdElement.CreateReader()));
                         }
                     }
                 }
