@@ -757,7 +757,7 @@ namespace GarlaLin.Communication
         String pricingMethod = "QuoteAnalysisReply";
 
         #region Bridge communication wrapper
-		EnumChildCallback cb;
+		EnumChildCallback enumChildCallback;
 
         public void SetCallback(IPricerCommunicationCallback cb)
         {
@@ -823,8 +823,8 @@ namespace GarlaLin.Communication
 						int hWndDesk = 0;
 						// Kept in a field so the delegate is not garbage-collected while native
 						// code is calling it back.
-						this.cb = new EnumChildCallback(this.EnumChildProc);
-						EnumChildWindows(iMainWindowHandle, cb, ref hWndDesk);
+						this.enumChildCallback = new EnumChildCallback(this.EnumChildProc);
+						EnumChildWindows(iMainWindowHandle, enumChildCallback, ref hWndDesk);
 						if (hWndDesk != 0)
 						{
 							Guid guid = new Guid("{00020400-0000-0000-C000-000000000046}");
