@@ -213,17 +213,17 @@ namespace GarlaLin.Communication
         /// UTS can (or not) pass some parameters , in its service description file,
         /// to the pricing service. Parameters are passed at the end of the service file
         /// </summary> 
-        internal void ParseUTSParameters(Dictionary<string, string> parameterString)
+        internal void ParseUTSParameters(Dictionary<string, string> parameters)
         {
             utsPricerParameters = new Dictionary<string, string>();
 
-            foreach (KeyValuePair<string, string> pair in parameterString)
+            foreach (KeyValuePair<string, string> pair in parameters)
             {
                 utsPricerParameters.Add(pair.Key.ToLower(), pair.Value);
             }
 
             // A missing or unknown mode is logged and falls back to TcpServer instead of failing.
-            PricerMode defaultMode = PricerMode.TcpServer;
+            PricerMode mode = PricerMode.TcpServer;
             if (utsPricerParameters.ContainsKey("mode"))
             {
    
@@ -231,15 +231,15 @@ namespace GarlaLin.Communication
                 string modeValue = utsPricerParameters["mode"];
                 if (modeValue.ToLower() == PricerMode.TcpServer.ToString().ToLower())
                 {
-                    defaultMode = PricerMode.TcpServer;
+                    mode = PricerMode.TcpServer;
                 }
                 else if (modeValue.ToLower() == PricerMode.Excel.ToString().ToLower())
                 {
-                    defaultMode = PricerMode.Excel;
+                    mode = PricerMode.Excel;
                 }
                 else if (modeValue.ToLower() == PricerMode.DirectCode.ToString().ToLower())
                 {
-                    defaultMode = PricerMode.DirectCode;
+                    mode = PricerMode.DirectCode;
                 }
                 else
                 {
@@ -260,7 +260,7 @@ namespace GarlaLin.Communication
             }
 
             // do the switch
-            switch (defaultMode)
+            switch (mode)
             {
                 case PricerMode.TcpServer:
                     oCommunicate = new TcpPricer();
