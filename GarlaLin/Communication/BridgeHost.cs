@@ -81,7 +81,7 @@ namespace GarlaLin.Communication
                 throw new Exception("Bridge configuration failed to read a valid port number.");
             }
 
-            if (port < 0 || port > 65535)
+            if (port < IPEndPoint.MinPort || port > IPEndPoint.MaxPort)
             {
                 throw new Exception("Bridge configuration : port number is in invalid range.");
             }
@@ -297,7 +297,7 @@ namespace GarlaLin.Communication
             {
                 Log.Error("Failed to create a pricing object.", ex);
                 oCommunicate = null;
-                if (ex.InnerException != null && ex.InnerException is System.Net.Sockets.SocketException && (ex.InnerException as System.Net.Sockets.SocketException).ErrorCode == 10061)
+                if (ex.InnerException != null && ex.InnerException is System.Net.Sockets.SocketException && (ex.InnerException as System.Net.Sockets.SocketException).ErrorCode == (int)SocketError.ConnectionRefused)
                 {
                     throw new FaultException(ex.Message);
                 }

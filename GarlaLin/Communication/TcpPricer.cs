@@ -92,7 +92,7 @@ namespace GarlaLin.Communication
                 throw new Exception("Port number is invalid [" + ex.Message + "]");
             }
             // Port 0 passes this check.
-            if ((this.serverRequestPort < 0) || (this.serverRequestPort > 65535))
+            if ((this.serverRequestPort < IPEndPoint.MinPort) || (this.serverRequestPort > IPEndPoint.MaxPort))
             {
                 throw new Exception("Invalid port number for the TCP server.");
             }
@@ -117,7 +117,7 @@ namespace GarlaLin.Communication
                 {
                     throw new Exception("Invalid port number for the PUSH server.");
                 }
-                if ((this.serverListenPort < 0) || (this.serverListenPort > 65535))
+                if ((this.serverListenPort < IPEndPoint.MinPort) || (this.serverListenPort > IPEndPoint.MaxPort))
                 {
                     throw new Exception("Invalid listening port number for the TCP server.");
                 }
@@ -183,7 +183,7 @@ namespace GarlaLin.Communication
             {
                 // 10061 is the Winsock "connection refused" code; only that case gets the
                 // friendlier message.
-                if (ex.ErrorCode == 10061)
+                if (ex.ErrorCode == (int)SocketError.ConnectionRefused)
                 {
                     throw new Exception("Bridge can not reach the TCP pricer at " + this.serverIpAddress?.ToString() + ":" + this.serverRequestPort.Value, ex);
                 }
