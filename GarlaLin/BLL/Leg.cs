@@ -22,7 +22,7 @@ namespace GarlaLin.BLL
         internal void Parse(XElement node)
         {
             // Index is required and must be an integer.
-            this.Index = int.Parse((node.Attribute("Index").Value));
+            this.Index = int.Parse(node.Attribute("Index").Value);
 
             this.DerivativeClassCode = node.Element("DerivativeType").Attribute("DerivativeClassCode").Value;
             this.DerivativeTypeCode = node.Element("DerivativeType").Attribute("DerivativeTypeCode").Value;

@@ -684,8 +684,7 @@ namespace GarlaLin.Communication
             xmlRequest.LoadXml(xmlPricingRequest);
 
             DirectCodeWrapper2_0 StandardWrapper = new DirectCodeWrapper2_0();
-            XmlDocument temp = StandardWrapper.quoteEvaluationReply(xmlRequest, this.financialToolBox);
-            return temp.OuterXml;
+            return StandardWrapper.quoteEvaluationReply(xmlRequest, this.financialToolBox).OuterXml;
         }
 
         public string[] ForwardGetPricingCommandList()

@@ -132,7 +132,7 @@ namespace GarlaLin.Communication
             bridgeCallback.DisplayConnectionStatus(String.Format("Server : {0}, Port 1 : {1}, Port 2 : {2}", this.serverIpAddress
                                                         , this.serverRequestPort, this.serverListenPort));
 
-            Log.Info("TCP pricer found at " + this.serverIpAddress?.ToString() + ":" + this.serverRequestPort);
+            Log.Info("TCP pricer found at " + this.serverIpAddress + ":" + this.serverRequestPort);
 
             if (PushServerPortString != String.Empty)
             {
@@ -185,7 +185,7 @@ namespace GarlaLin.Communication
                 // friendlier message.
                 if (ex.ErrorCode == (int)SocketError.ConnectionRefused)
                 {
-                    throw new Exception("Bridge can not reach the TCP pricer at " + this.serverIpAddress?.ToString() + ":" + this.serverRequestPort.Value, ex);
+                    throw new Exception("Bridge can not reach the TCP pricer at " + this.serverIpAddress + ":" + this.serverRequestPort.Value, ex);
                 }
                 throw;
             }
